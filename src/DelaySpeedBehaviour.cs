@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class DelaySpeedBehaviour : StateMachineBehaviour
+{
+    [SerializeField] private float minDelay;
+    [SerializeField] private float maxDelay = 2f;
+    [SerializeField] private float minTransitionDuration;
+    [SerializeField] private float maxTransitionDuration = 2f;
+    
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+        // Freezes the animator, then after a random delay tweens speed back to 1 over a random
+        // duration; each entry rolls new values.
+        animator.speed = 0f;
+        
+        float transitionDuration = Random.Range(minTransitionDuration, maxTransitionDuration);
+        float startDelay = Random.Range(minDelay, maxDelay);
+        
+        DOTween.To(() => animator.speed, x => animator.speed = x, 1f, transitionDuration)
+            .SetDelay(startDelay);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DialogButton : MonoBehaviour
+{
+    public void GetNextSentence()
+    {
+    }
+}

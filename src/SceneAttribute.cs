@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker only: it carries no data and changes nothing by itself.
+/// </summary>
+public class SceneAttribute : PropertyAttribute { }

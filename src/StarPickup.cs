@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class StarPickup : Pickable<Star> {
+    [SerializeField]
+    PlayerGameData playerGameData;
+
+    protected override void OnLoad() {
+        base.OnLoad();
+        CheckPlayerPhase();
+
+        if(playerGameData) {
+            playerGameData.onPhaseChange.RemoveListener(CheckPlayerPhase);
+            playerGameData.onPhaseChange.AddListener(CheckPlayerPhase);
+        }
+    }
+
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        if(playerGameData) {
+            playerGameData.onPhaseChange.RemoveListener(CheckPlayerPhase);
+        }
+    }
+
+    void CheckPlayerPhase() {
+        // Shown once the player's phase reaches the star's phase. Missing references skip the
+        // gate.
+        bool activated = !data || !playerGameData || playerGameData.GetPhase() >= data.phase;
+        gameObject.SetActive(activated && !data.picked);
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using TMPro;
+
+/// <summary>
+/// Finish dialog: callbacks fire once, then are cleared before hiding.
+/// </summary>
+public class UIDialogFinish : UIScreen
+{
+
+    [SerializeField]
+    public UnityEvent onConfirm;
+
+    public void Confirm()
+    {
+        onConfirm.Invoke();
+        onConfirm.RemoveAllListeners();
+        Hide();
+    }
+
+}

@@ -1,0 +1,7 @@
+public class UIScreenCredits : UIScreen
+{
+    public void ShowDataSheet()
+    {
+        InvokeScreen<UIScreenDataSheet>();
+    }
+}

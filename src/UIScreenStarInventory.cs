@@ -1,0 +1,7 @@
+/// <summary>
+/// Screen with no behaviour beyond the base screen.
+/// </summary>
+public class UIScreenStarInventory : UIScreen
+{
+    
+}

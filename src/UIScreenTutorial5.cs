@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base finish behaviour unchanged.
+/// </summary>
+public class UIScreenTutorial5 : UIScreenTutorial {
+}
