@@ -12,8 +12,8 @@ public class AITestTwo : MonoBehaviour
     private TextAction MoveLeftTextAction;
     private TextAction MoveRightTextAction;
 
-    private MoveAction MoveLeftAction;
-    private MoveAction MoveRightAction;
+    private MovementAction MoveLeftAction;
+    private MovementAction MoveRightAction;
 
 
     void Start()

@@ -73,7 +73,7 @@ public class UIProductProvider : MonoBehaviour
     {
         switch(state)
         {
-            case Product.STATE.NONE:
+            case Product.STATE.EMPTY:
                 bodyObject.SetActive(false);
                 emptyObject.SetActive(true);
                 button.GetComponentInChildren<TextMeshProUGUI>().text = "Cotar";
@@ -109,7 +109,7 @@ public class UIProductProvider : MonoBehaviour
     {
         switch(product.state)
         {
-            case Product.STATE.NONE:
+            case Product.STATE.EMPTY:
                 product.SetState(Product.STATE.QUOTED);
                 break;
             default:

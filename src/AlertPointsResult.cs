@@ -1,0 +1,5 @@
+public struct AlertPointsResult {
+    public int total;
+    public float percent;
+    public int result;
+}

@@ -1,0 +1,15 @@
+// Stand-in for TMPro.TMP_Text and TextMeshProUGUI: a text holder (colour comes from Graphic), nothing is drawn.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+
+        public virtual string text { get => m_text; set => m_text = value; }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}
