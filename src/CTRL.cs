@@ -44,7 +44,7 @@ public abstract class CTRL : MonoBehaviour
         alert.onSolved.AddListener(InvokeIfSolved);
     }
 
-    protected virtual void Destroy()
+    protected virtual void OnDestroy()
     {
         alert.onActived.RemoveListener(InvokeIfActivated);
         alert.onPicked.RemoveListener(InvokeIfPicked);

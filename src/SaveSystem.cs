@@ -60,9 +60,8 @@ public class SaveSystem : MonoBehaviour
             json += '"';
             json += $"{objsTOSave[i].GetID()}\":";
             json += "\"" + EscapeString(JsonUtility.ToJson(objsTOSave[i].Save())) + "\"";
-            // A comma follows entry i while i is at most filesSaved.Count - 2, so it relies on
-            // filesSaved lining up with objsTOSave.
-            if (i <= filesSaved.Count - 2)
+            // A comma follows every entry but the last.
+            if (i <= objsTOSave.Count - 2)
             {
                 json += ',';
             }

@@ -50,12 +50,12 @@ public class UIScreenTutorial2 : UIScreenTutorial {
 
     void Start()
     {
-        loadFake.onLoad.AddListener(OnLoad);
+        loadFake.onLoaded.AddListener(OnLoad);
     }
 
     void OnDestroy()
     {
-        loadFake.onLoad.RemoveListener(OnLoad);
+        loadFake.onLoaded.RemoveListener(OnLoad);
     }
 
     void OnLoad()

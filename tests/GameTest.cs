@@ -1,8 +1,10 @@
 // Test base: plays Unity's part for one test. Clears the stand-in and the game's static state, creates the objects a
 // scene would hold (their Unity-typed fields wired as a scene would wire them), and runs frames.
 using System;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -15,10 +17,41 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         StandIn.Reset();
-        // The game's static classes and fields start over, as in a fresh player.
+        ResetGameStatics();
+    }
+
+    /// <summary>The game's static classes and fields start over, as in a fresh player: statics are cleared and each static
+    /// initializer's code runs again (Invoke would not rerun one that already ran). A static readonly object is reset in
+    /// place instead, since compiled code may hold it.</summary>
+    protected static void ResetGameStatics()
+    {
+        var rerun = new DynamicMethod("rerun", null, new[] { typeof(IntPtr) }, typeof(GameTest).Module, true);
+        var il = rerun.GetILGenerator();
+        il.Emit(OpCodes.Ldarg_0);
+        il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, null, null);
+        il.Emit(OpCodes.Ret);
         foreach (var type in typeof(SaveManager).Assembly.GetTypes())
-            if (type.TypeInitializer != null && !type.ContainsGenericParameters)
-                type.TypeInitializer.Invoke(null, null);
+        {
+            if (type.ContainsGenericParameters) continue;
+            var fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            var kept = fields.Where(f => f.IsInitOnly).ToList();
+            foreach (var f in kept)
+            {
+                var value = f.GetValue(null);
+                if (value is IList list) list.Clear();
+                else if (value != null)
+                {
+                    var fresh = Activator.CreateInstance(value.GetType(), true);
+                    foreach (var i in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                        i.SetValue(value, i.GetValue(fresh));
+                }
+            }
+            if (kept.Count > 0) continue;
+            foreach (var f in fields)
+                if (!f.IsLiteral) f.SetValue(null, null);
+            if (type.TypeInitializer != null)
+                rerun.Invoke(null, new object[] { type.TypeInitializer.MethodHandle.GetFunctionPointer() });
+        }
     }
 
     public virtual void Dispose() => StandIn.Reset();
@@ -38,24 +71,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Gives each null field of a Unity or UI type a child object holding that component.</summary>
-    protected static void Wire(Component c)
-    {
-        for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object o && !o)) continue;
-                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-                var ft = f.FieldType;
-                if (ft.Assembly != typeof(GameObject).Assembly || ft.IsAbstract || !typeof(UnityEngine.Object).IsAssignableFrom(ft)) continue;
-                if (typeof(ScriptableObject).IsAssignableFrom(ft) || ft == typeof(Sprite) || ft == typeof(Material) || typeof(Texture).IsAssignableFrom(ft)) continue;
-                var child = new GameObject(f.Name, typeof(RectTransform));
-                child.transform.SetParent(c.transform, false);
-                object value = ft == typeof(GameObject) ? child
-                    : ft == typeof(Transform) || ft == typeof(RectTransform) ? child.transform
-                    : (object)child.AddComponent(ft);
-                f.SetValue(c, value);
-            }
-    }
+    protected static void Wire(Component c) => StandIn.Wire(c);
 
     protected static object Get(object target, string field)
     {

@@ -30,6 +30,26 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's messages and coroutines, logged as Unity does.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
 
+        /// <summary>Plays the editor's part for a scene object: each null serialized field of a Unity type (a component,
+        /// GameObject or Transform) gets a child object holding it, as a scene wires them.</summary>
+        public static void Wire(Component c)
+        {
+            for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.GetValue(c) is Object o && o) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                    var ft = f.FieldType;
+                    if (ft.Assembly != typeof(GameObject).Assembly || ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (typeof(ScriptableObject).IsAssignableFrom(ft) || ft == typeof(Sprite) || ft == typeof(Material) || typeof(Texture).IsAssignableFrom(ft)) continue;
+                    var child = new GameObject(f.Name, typeof(RectTransform));
+                    child.transform.SetParent(c.transform, false);
+                    f.SetValue(c, ft == typeof(GameObject) ? child
+                        : ft == typeof(Transform) || ft == typeof(RectTransform) ? child.transform
+                        : (object)child.AddComponent(ft));
+                }
+        }
+
         public static void RegisterScene(string name, Action build) => sceneBuilders[name] = build;
         public static void SetBuildScenes(params string[] names) { buildScenes.Clear(); buildScenes.AddRange(names); }
         public static void RegisterResource(string path, Object asset) => resources[path] = asset;

@@ -112,14 +112,15 @@ namespace UnityEngine
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
+            Collect(this, true, includeInactive, found);
             return found.ToArray();
         }
-        static void Collect<T>(Transform t, bool includeInactive, List<T> found)
+        // As in Unity: the object called on is always searched; below it, only children active themselves (activeSelf).
+        static void Collect<T>(Transform t, bool self, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!self && !includeInactive && !t.gameObject.activeSelf) return;
             found.AddRange(t.gameObject.GetComponents<T>());
-            foreach (var c in t.children) Collect(c, includeInactive, found);
+            foreach (var c in t.children) Collect(c, false, includeInactive, found);
         }
         public new T GetComponentInParent<T>()
         {
