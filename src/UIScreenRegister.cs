@@ -244,6 +244,7 @@ public class UIScreenRegister : MonoBehaviour
         {
             var school = new UIInputSearchSchool.SchoolStruct()
             {
+                id = player.school.id,
                 nome = player.school.name,
                 inep = player.school.inep,
                 municipioNome = player.school.city,

@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
     {
         StandIn.Reset();
         ResetGameStatics();
+        // No test reaches the hosts the game names: unless a test points them at the server stand-in, its requests
+        // go to a closed port on this machine.
+        Environment.SetEnvironmentVariable("UNITY_WEB_BASE", "http://127.0.0.1:9");
     }
 
     /// <summary>The game's static classes and fields start over, as in a fresh player: statics are cleared and each static

@@ -22,7 +22,9 @@ public class ScenesTests : GameTest
         map.scenes = new[] { "A", "B", "C" }.Select(n => new SceneData { sceneName = n, title = "Sala\n" + n, description = "Sobre " + n }).ToArray();
     }
 
-    public override void Dispose() { var e = new System.Collections.Generic.List<System.Exception>(StandIn.errors); base.Dispose(); Assert.Empty(e); }
+    // An exception the game logged (as Unity would) fails the test.
+    public override void Dispose() { var e = StandIn.errors.ToList(); base.Dispose(); Assert.Empty(e); }
+
     static string Scene => SceneManager.GetActiveScene().name;
 
     static void Load(string scene) { SceneManager.LoadScene(scene); Frames(1); }
@@ -257,6 +259,7 @@ public class ScenesTests : GameTest
         var progress = Progress();
         Make<UIScreenTutorial6>(t => Set(t, "progress", progress));
         var hud = Hud();
+        Get<Image>(hud, "tutorialBackground").gameObject.SetActive(false);
         Make<UIScreenTutorial7>();
         Seconds(0.5f);
         Assert.Equal(new[] { 1f, 0.5f }, new[] { Bar(progress, 0), Bar(progress, 1) });
@@ -325,9 +328,9 @@ public class ScenesTests : GameTest
         data.SetPhase(1);
         hud.ShowMap();
         var items = Get<List<UIMapItem>>(mapScreen, "items");
-        Assert.Equal(3, items.Count);
+        Assert.Equal("Sala\nB", Get<TextMeshProUGUI>(items[1], "label").text);
         Assert.Equal(0.2f, items[1].GetComponent<CanvasGroup>().alpha);
-        Click(items[1]);
+        Click(items[1]); // locked below phase 2
         Seconds(2f);
         Assert.Equal("A", Scene);
 
@@ -341,7 +344,7 @@ public class ScenesTests : GameTest
         Assert.Equal("A", Scene);
         Seconds(0.6f);
         Assert.Equal("B", Scene);
-        Assert.Equal("B", data.GetSceneName());
+        Assert.Equal("B", data.GetSceneName()); // read back from the save made before leaving
         Assert.Equal(1f, fade.color.a);
         Seconds(1.5f);
         Assert.False(preloader.activeSelf);
@@ -382,6 +385,7 @@ public class ScenesTests : GameTest
         Rooms();
         var loader = Loader();
         var events = Swiper(loader);
+        // A press that a control claims, or one over the UI layer, is no swipe.
         var control = Make<UIInputEventUse>();
         Swipe(400, () => control.OnPointerDown(new PointerEventData(events)));
         events.SetSelectedGameObject(null);
@@ -391,15 +395,15 @@ public class ScenesTests : GameTest
         Assert.Equal("A", Scene);
         module.GetPointerData().pointerEnter = null;
         Swipe(400);
-        Assert.Equal("C", Scene);
+        Assert.Equal("C", Scene); // back from the first room wraps to the last
 
         Swiper(loader);
         Swipe(-400);
-        Assert.Equal("A", Scene);
+        Assert.Equal("A", Scene); // and on from the last to the first, a room already seen: no description
         Seconds(1f);
         Assert.Equal("", Get<TextMeshProUGUI>(UIScreen.GetScreen<UIScreenNewScene>(), "titleLabel").text);
 
-        Load("D");
+        Load("D"); // not on the map
         loader.LoadNextRoom();
         Seconds(2f);
         Assert.Equal("D", Scene);

@@ -34,6 +34,7 @@ public class WebTests : GameTest
 
     static void Click(Component c) => ((IPointerClickHandler)c).OnPointerClick(new PointerEventData(null));
 
+    /// <summary>The request ends on the next frame; the coroutine waiting for it resumes on the one after.</summary>
     static void Answer()
     {
         Assert.True(WebStandIn.WaitForPending());
@@ -48,6 +49,7 @@ public class WebTests : GameTest
     }
 
     // ---- 3 Register a player
+
     UIScreenRegister MakeRegister()
     {
         var users = Make<UIToggleGroupList>(l =>
@@ -163,7 +165,7 @@ public class WebTests : GameTest
         var users = Get<UIToggleGroupList>(r, "userSelect");
 
         Click(Get<Button>(users, "toggleButton"));
-        Get<List<Toggle>>(users, "items")[1].isOn = true;
+        Click(Get<List<Toggle>>(users, "items")[1]);
 
         Assert.Equal(1, users.value);
         Assert.Equal(new[] { "Ana", "52998224725", "ana@escola.br", "Escola Municipal Cecília Meireles", "Niterói", "33045678" },
@@ -172,6 +174,7 @@ public class WebTests : GameTest
                     Get<TextMeshProUGUI>(r, "cityLabel").text, Get<TextMeshProUGUI>(r, "inepLabel").text });
         Assert.True(Get<Toggle>(r, "genreFemaleToggle").isOn && !Get<Toggle>(r, "genreMaleToggle").isOn);
         Assert.Equal(1, Get<TMP_Dropdown>(r, "userPosition").value);
+        Assert.Equal(2, Get<UIInputSearchSchool>(r, "schoolSelect").GetSchool().id);
         Assert.True(CanConfirm(r));
 
         Field(r, "nameField").text = "Ana Maria";

@@ -40,8 +40,7 @@ namespace UnityEngine
                     if (f.GetValue(c) is Object o && o) continue;
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
                     var ft = f.FieldType;
-                    if (ft.Assembly != typeof(GameObject).Assembly || ft.IsAbstract || !typeof(Object).IsAssignableFrom(ft)) continue;
-                    if (typeof(ScriptableObject).IsAssignableFrom(ft) || ft == typeof(Sprite) || ft == typeof(Material) || typeof(Texture).IsAssignableFrom(ft)) continue;
+                    if (ft.Assembly != typeof(GameObject).Assembly || ft.IsAbstract || !(typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject))) continue;
                     var child = new GameObject(f.Name, typeof(RectTransform));
                     child.transform.SetParent(c.transform, false);
                     f.SetValue(c, ft == typeof(GameObject) ? child
