@@ -61,17 +61,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>A scene object with the component T; null Unity-typed fields get child objects, as a scene wires them.
     /// setup runs before Awake.</summary>
-    protected static T Make<T>(Action<T> setup = null, Transform parent = null, bool active = true) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-        go.SetActive(false);
-        if (parent != null) go.transform.SetParent(parent, false);
-        var c = go.AddComponent<T>();
-        Wire(c);
-        setup?.Invoke(c);
-        if (active) go.SetActive(true);
-        return c;
-    }
+    protected static T Make<T>(Action<T> setup = null, Transform parent = null, bool active = true) where T : Component =>
+        StandIn.Create(setup, parent, active);
 
     /// <summary>Gives each null field of a Unity or UI type a child object holding that component.</summary>
     protected static void Wire(Component c) => StandIn.Wire(c);

@@ -64,17 +64,6 @@ public class ScreensTests : GameTest
             if (f.GetValue(c) == null && assets.FirstOrDefault(a => a.GetType() == f.FieldType) is Object a) f.SetValue(c, a);
     }
 
-    /// <summary>Make for components with audio asset fields, which GameTest.Wire cannot fill.</summary>
-    static T Add<T>(Action<T> setup) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        setup(c);
-        go.SetActive(true);
-        return c;
-    }
-
     static Image NewImage(Transform parent) => Make<Image>(null, parent);
 
     static PointerEventData Pointer(GameObject over = null, float dx = 0) =>
@@ -339,7 +328,7 @@ public class ScreensTests : GameTest
     public void SettingsTogglesMuteMusicAndEffectsAndAreRemembered()
     {
         var mixer = new AudioMixer();
-        Add<SoundSettings>(s => Set(s, "mixer", mixer));
+        Make<SoundSettings>(s => Set(s, "mixer", mixer));
         var settings = Screen<UIScreenSettings>();
         var music = Get<Toggle>(settings, "musicToggle");
         var effect = Get<Toggle>(settings, "effectToggle");
@@ -354,7 +343,7 @@ public class ScreensTests : GameTest
         SceneManager.LoadScene("Patio");
         Frames(1);
         mixer = new AudioMixer();
-        Add<SoundSettings>(s => Set(s, "mixer", mixer));
+        Make<SoundSettings>(s => Set(s, "mixer", mixer));
         settings = Screen<UIScreenSettings>();
         settings.Show();
         Assert.False(Get<Toggle>(settings, "musicToggle").isOn || Get<Toggle>(settings, "effectToggle").isOn);
@@ -366,16 +355,16 @@ public class ScreensTests : GameTest
     {
         var first = AudioClip.Create("a", 60f);
         var second = AudioClip.Create("b", 60f);
-        var older = Add<Music>(m => Set(m, "clip", first));
+        var older = Make<Music>(m => Set(m, "clip", first));
         var source = MusicManager.GetMusic("background");
         Assert.True(source.isPlaying && source.clip == first);
         Seconds(1.1f);
         Assert.Equal(1f, source.volume, 3);
-        Add<MusicFade>(f => Set(f, "fadeValue", 0.3f)).gameObject.SetActive(false);
+        Make<MusicFade>(f => Set(f, "fadeValue", 0.3f)).gameObject.SetActive(false);
         Seconds(1.1f);
         Assert.Equal(0.3f, source.volume, 3);
 
-        var newer = Add<Music>(m => Set(m, "clip", second));
+        var newer = Make<Music>(m => Set(m, "clip", second));
         Seconds(1.1f);
         Assert.False(source.isPlaying);
         Object.Destroy(older.gameObject);
@@ -395,7 +384,7 @@ public class ScreensTests : GameTest
     {
         var press = AudioClip.Create("press", 0.2f);
         var hover = AudioClip.Create("hover", 0.2f);
-        var sound = Add<UIButtonSound>(b => { Set(b, "pressClip", press); Set(b, "hoverClip", hover); b.gameObject.AddComponent<Button>(); });
+        var sound = Make<UIButtonSound>(b => { Set(b, "pressClip", press); Set(b, "hoverClip", hover); b.gameObject.AddComponent<Button>(); });
         Frames(1);
         sound.OnPointerEnter(Pointer());
         sound.OnPointerDown(Pointer());

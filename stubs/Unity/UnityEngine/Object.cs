@@ -133,7 +133,7 @@ namespace UnityEngine
                 if (t.Assembly == typeof(Object).Assembly) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(obj) != null) continue;
+                    if (!IsSerialized(f) || f.GetValue(obj) != null) continue;
                     var ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(obj, "");
                     else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
@@ -161,7 +161,7 @@ namespace UnityEngine
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
             var type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType && !type.IsSerializable) return value;
+            if (type.IsValueType || value is string) return value;
             if (value is Events.UnityEventBase e) return e.CopyFor(map);
             if (value is Array array)
             {
@@ -177,12 +177,8 @@ namespace UnityEngine
             }
             if (type.IsSerializable && !(value is Delegate) && !type.IsGenericType)
             {
-                object copy = type.IsValueType ? value : Activator.CreateInstance(type, true);
-                if (type.IsValueType) return value;
-                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-                            f.SetValue(copy, CopyValue(f.GetValue(value), map));
+                var copy = Activator.CreateInstance(type, true);
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;

@@ -30,6 +30,19 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's messages and coroutines, logged as Unity does.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
 
+        /// <summary>A scene object holding T, under parent, wired as the editor would (see Wire); setup runs before Awake.</summary>
+        public static T Create<T>(Action<T> setup = null, Transform parent = null, bool active = true) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent, false);
+            var c = go.AddComponent<T>();
+            Wire(c);
+            setup?.Invoke(c);
+            if (active) go.SetActive(true);
+            return c;
+        }
+
         /// <summary>Plays the editor's part for a scene object: each null serialized field of a Unity type (a component,
         /// GameObject or Transform) gets a child object holding it, as a scene wires them.</summary>
         public static void Wire(Component c)
@@ -274,7 +287,6 @@ namespace UnityEngine
                 case null: return true;
                 case WaitForSeconds w: return Time.time >= c.resumeAt;
                 case Coroutine other: return other.done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 case AsyncOperation op: return op.isDone;
                 default: return true;
             }
