@@ -366,7 +366,7 @@ public class UIScreenHUD : UIScreen
         Vector2 size = starbarSlide.sizeDelta;
 
         // Example: 10 stars, 4 picked, 1 used gives 3 / 9, about 0.33 of the bar.
-        float value = (float)(count - countUsed) / (stars.Length - countUsed);
+        float value = stars.Length == countUsed ? 0f : (float)(count - countUsed) / (stars.Length - countUsed);
         // The 13 is the minimum visible height of a non-empty bar.
         size.y = Mathf.Lerp(13f, starbarBackground.rect.height, value);
 

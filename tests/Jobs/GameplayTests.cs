@@ -24,6 +24,13 @@ public class GameplayTests : GameTest
         starDB.pickables = stars ?? new Star[0];
         documentDB = ScriptableObject.CreateInstance<DocumentDB>();
         documentDB.pickables = documents ?? new Document[0];
+        SaveObjects();
+        SaveManager.Load();
+    }
+
+    /// <summary>The save objects a game scene holds, on this test's data.</summary>
+    void SaveObjects()
+    {
         Make<GameMode>(g =>
         {
             Set(g, "ID", "game"); Set(g, "alertDB", alertDB); Set(g, "starDB", starDB);
@@ -34,7 +41,6 @@ public class GameplayTests : GameTest
             Set(p, "ID", "player"); Set(p, "data", data); Set(p, "alerts", alertDB);
             Set(p, "stars", starDB); Set(p, "documents", documentDB);
         });
-        SaveManager.Load();
     }
 
     static Star NewStar(int phase, string title)
@@ -449,6 +455,7 @@ public class GameplayTests : GameTest
         Assert.False(alerts[1].isApproved);
         Assert.False(data.AllowPlanning());
         Assert.Equal(2, plan.version);
+        StandIn.RegisterScene("Sala Diretoria", () => { SaveObjects(); Make<AutoSave>(); });
 
         assembly.RequestDocument();
         Seconds(0.5f);
@@ -461,6 +468,9 @@ public class GameplayTests : GameTest
         Frames(1);
         Assert.True(finish.picked);
         Assert.Equal("Sala Diretoria", SceneManager.GetActiveScene().name); // back to the player's room
+        Assert.False(data.AllowPlanning()); // the room reloaded the approval
+        Assert.Equal(2, plan.version);
+        Assert.True(alerts[0].isApproved);
         AssertNoErrors();
     }
 

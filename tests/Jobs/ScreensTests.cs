@@ -206,6 +206,8 @@ public class ScreensTests : GameTest
         Assert.True(Get<Button>(hud, "starTipButton").interactable);
         stars.pickables[0].Use();
         Assert.Equal(0f, Get<RectTransform>(hud, "starbarSlide").sizeDelta.y);
+        foreach (var star in stars.pickables.Skip(1)) { star.Pickup(); star.Use(); } // no star left to use
+        Assert.Equal(0f, Get<RectTransform>(hud, "starbarSlide").sizeDelta.y);
     }
 
     [Fact]
@@ -277,7 +279,7 @@ public class ScreensTests : GameTest
     {
         PlayerManager.CreatePlayer(new Player { name = "Ana", cpf = "12345678909", position = "Diretora", school = new School { name = "EM Sol", inep = 77 } });
         var hud = Screen<UIScreenHUD>();
-        var pause = Screen<UIScreenPause>();
+        var pause = Screen<UIScreenPause>(p => Set(p, "pause", true));
         var playerData = Screen<UIScreenPlayerData>();
         var credits = Screen<UIScreenCredits>();
         var sheet = Screen<UIScreenDataSheet>();
@@ -300,6 +302,7 @@ public class ScreensTests : GameTest
         confirm.Confirm();
         Frames(1);
         Assert.Equal("MainMenu", ActiveScene);
+        Assert.Equal(1f, Time.timeScale); // the menu runs again
     }
 
     [Fact]
