@@ -50,8 +50,9 @@ public static class RemoteSchool
         
         Dictionary<string, object> dict = Json.Deserialize(www.text) as Dictionary<string, object>;
         // Expects a root object with an "escolas" array; each item needs uf, alunos, codigo and
-        // nomeDaEscola, and int.Parse throws on non-numeric counts or codes.
-        List<object> array =  dict["escolas"] as List<object>;
+        // nomeDaEscola, and int.Parse throws on non-numeric counts or codes. A failed request or
+        // text that is not an object gives no schools.
+        List<object> array = dict != null ? dict["escolas"] as List<object> : new List<object>();
         for (int i = 0; i < array.Count; i++)
         {
             Dictionary<string, object> item = array[i] as Dictionary<string, object>;

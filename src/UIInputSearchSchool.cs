@@ -257,9 +257,8 @@ public class UIInputSearchSchool : MonoBehaviour
         // Stamped before the request so DelayedSearch measures from when the request was sent.
         lastSearchTime = Time.unscaledTime;
         string url = "http://api.example/pdde-ws/escola/lista";
-        // The name goes into the JSON as it stands, so quotes or backslashes in it change the
-        // body.
-        string body = "{\"nome\":\"" + schoolName + "\"}";
+        // Backslashes and quotes in the name are escaped so the name stays one JSON string.
+        string body = "{\"nome\":\"" + schoolName.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
 
         
         yield return Post(url, body, (x) => {

@@ -84,6 +84,7 @@ public class UIRanking : MonoBehaviour
         headerStepsField.text = "JOGADAS";
 
         // Old rows are hidden before the request and stay hidden if the request fails.
+        StopCoroutine("DownloadSchools");
         Clear();
         StartCoroutine("DownloadPlayers");
     }
@@ -108,6 +109,7 @@ public class UIRanking : MonoBehaviour
         headerNameField.text = "NOME DA ESCOLA";
         headerStepsField.text = "JOGADORES";
 
+        StopCoroutine("DownloadPlayers");
         Clear();
         StartCoroutine("DownloadSchools");
     }
@@ -182,6 +184,7 @@ public class UIRanking : MonoBehaviour
             PlayerRankingStruct[] players = www.downloadHandler.text.JsonToArray<PlayerRankingStruct>();
             FillByPlayers(players);
         }
+        www.Dispose();
     }
 
     private void FillBySchools(SchoolRankingStruct[] schools)
@@ -226,5 +229,6 @@ public class UIRanking : MonoBehaviour
             SchoolRankingStruct[] schools = www.downloadHandler.text.JsonToArray<SchoolRankingStruct>();
             FillBySchools(schools);
         }
+        www.Dispose();
     }
 }

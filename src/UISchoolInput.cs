@@ -107,6 +107,7 @@ public class UISchoolInput : MonoBehaviour
            if (GetCurrentSchool() != null)
              {
                  SetValue(GetCurrentSchool().name);
+                 StopAllCoroutines();
              }
          });
     }
@@ -129,7 +130,8 @@ public class UISchoolInput : MonoBehaviour
         if(Input.GetKeyUp(KeyCode.DownArrow) && input.isFocused)
         {
             Selectable next = input.FindSelectableOnDown();
-            EventSystem.current.SetSelectedGameObject(next.gameObject);
+            if (next != null)
+                EventSystem.current.SetSelectedGameObject(next.gameObject);
         }
 
         // Any mouse release closes the list; item clicks fire during the same press, so they are
@@ -142,6 +144,8 @@ public class UISchoolInput : MonoBehaviour
 
     private void OnLoadComplete(School[] schools)
     {
+        // A reply that comes after the box was cleared is dropped.
+        if (string.IsNullOrEmpty(searchQuery)) return;
         this.schools = schools;
         ShowList();
     }

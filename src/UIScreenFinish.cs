@@ -89,7 +89,7 @@ public class UIScreenFinish : UIScreen
 
     private IEnumerator RegisterPlayer(Player player)
     {
-        string url = "http://dev.gameapi.example/pdde-ws/usuario/manter";
+        string url = "https://dev.gameapi.example/pdde-ws/usuario/manter";
         string bodyJsonString = "{\"cpf\": \"" + JsonEscape(player.cpf) + 
             "\",\"email\": \"" + JsonEscape(player.email) + 
             "\",\"escolaId\": " + player.school.id + 
@@ -161,6 +161,7 @@ public class UIScreenFinish : UIScreen
         yield return currentRequest.SendWebRequest();
 
         onComplete(currentRequest);
+        currentRequest.Dispose();
     }
 
     private class Response

@@ -142,12 +142,12 @@ public class UIScreenRegister : MonoBehaviour
     }
 
     /// <summary>
-    /// Tab moves focus down, or to the right when nothing is below. It expects something to be
-    /// selected in the EventSystem.
+    /// Tab moves focus down, or to the right when nothing is below. It does nothing while nothing
+    /// is selected in the EventSystem.
     /// </summary>
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Tab))
+        if (Input.GetKeyDown(KeyCode.Tab) && EventSystem.current.currentSelectedGameObject != null)
         {
             EventSystem system = EventSystem.current;
             Selectable current = system.currentSelectedGameObject.GetComponent<Selectable>();
@@ -203,13 +203,12 @@ public class UIScreenRegister : MonoBehaviour
     private void FillSelectList()
     {
         List<string> names = new List<string>();
+        userSelectPlayerIndex.Clear();
         PlayerManager.LoadPlayers();
         for (int i = 0; i < PlayerManager.GetPlayers().Length; i++)
         {
             if (names.IndexOf(PlayerManager.GetPlayers()[i].name) == -1)
             {
-                // userSelectPlayerIndex is never cleared, so enabling the screen again adds to the
-                // entries from before.
                 userSelectPlayerIndex.Add(i);
                 names.Add(PlayerManager.GetPlayers()[i].name);
             }
@@ -352,7 +351,7 @@ public class UIScreenRegister : MonoBehaviour
 
     /// <summary>
     /// Checks the two CPF check digits and returns true when the CPF fails, showing msgCpfLabel.
-    /// Only exactly 11 characters are accepted, and all zeros is refused.
+    /// Only exactly 11 digits are accepted, and all zeros is refused.
     /// </summary>
     bool IsValidCpf(string strCPF)
     {
@@ -360,7 +359,7 @@ public class UIScreenRegister : MonoBehaviour
         int soma = 0;
         int resto;
 
-        if (strCPF.Length == 11)
+        if (Regex.IsMatch(strCPF, "^[0-9]{11}\\z"))
         {
             if (strCPF == "00000000000")
             {

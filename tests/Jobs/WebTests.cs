@@ -131,7 +131,7 @@ public class WebTests : GameTest
         Assert.True(CanConfirm(r));
 
         foreach (var (field, bad) in new[] { ("cpfField", "52998224715"), ("cpfField", "52998224724"), ("cpfField", "5299822472"),
-                                             ("emailField", "ana@escola"), ("nameField", "") })
+                                             ("cpfField", "529.982.247"), ("emailField", "ana@escola"), ("nameField", "") })
         {
             string good = Field(r, field).text;
             Field(r, field).text = bad;
@@ -179,6 +179,13 @@ public class WebTests : GameTest
 
         Field(r, "nameField").text = "Ana Maria";
         Assert.Equal(-1, users.value);
+
+        r.enabled = false;
+        PlayerManager.CreatePlayer(new Player { name = "Carla", cpf = "39053344705" });
+        r.enabled = true;
+        Click(Get<Button>(users, "toggleButton"));
+        Click(Get<List<Toggle>>(users, "items")[2]);
+        Assert.Equal("Ana", Field(r, "nameField").text);
     }
 
     // ---- 4 School search, older control
@@ -234,6 +241,19 @@ public class WebTests : GameTest
         Seconds(0.6f);
         input.text = "paulo";
         Assert.Equal(1, WebStandIn.pendingCount);
+        Answer();
+
+        input.OnSelect(new BaseEventData(null));
+        Input.SetKey(KeyCode.DownArrow, true);
+        Frames(1);
+        Input.SetKey(KeyCode.DownArrow, false);
+        Frames(1);
+        server.Stop();
+        Seconds(0.6f);
+        input.text = "rui";
+        Answer();
+        Assert.Empty(Shown(ui));
+        Assert.Empty(StandIn.errors);
     }
 
     // ---- 23 Accountability and finish; 24 Ranking
@@ -459,6 +479,11 @@ public class WebTests : GameTest
         Answer();
         Assert.Equal(new[] { "1º Escola Estadual Professora Maria José da Silva 300 1", "2º Escola Estadual Tiradentes 270 2" }, Rows(ranking));
         Assert.Equal("NOME DA ESCOLA", Get<TextMeshProUGUI>(ranking, "headerNameField").text);
+
+        ranking.ShowPlayers();
+        ranking.ShowSchools();
+        Answer();
+        Assert.Equal(new[] { "1º Escola Estadual Professora Maria José da Silva 300 1", "2º Escola Estadual Tiradentes 270 2" }, Rows(ranking));
 
         server.Stop();
         ranking.ShowPlayers();
