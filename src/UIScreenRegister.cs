@@ -157,7 +157,7 @@ public class UIScreenRegister : MonoBehaviour
             
             if (next != null)
             {
-                var input = next.GetComponent<InputField>();
+                var input = next.GetComponent<TMP_InputField>();
                 if (input != null)
                 {
                     input.OnPointerClick(new PointerEventData(system));  //if it's an input field, also set the text caret

@@ -1,4 +1,4 @@
-// Stand-in for TMPro.TMP_InputField: text raises onValueChanged when it changes; selection raises onSelect/onDeselect and focuses it.
+// Stand-in for TMPro.TMP_InputField: text raises onValueChanged when it changes; selection raises onSelect/onDeselect; selecting or clicking focuses it.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable
+    public class TMP_InputField : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
@@ -43,6 +43,12 @@ namespace TMPro
 
         /// <summary>True from selection (when active and interactable) until deselection.</summary>
         public bool isFocused => m_Focused;
+
+        /// <summary>A left click focuses an active, interactable field (places the caret in TMP).</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_Focused = true;
+        }
 
         public override void OnSelect(BaseEventData eventData)
         {
