@@ -19,13 +19,12 @@ public class UIAlertBuyItem : MonoBehaviour
     private Image background;
 
     /// <summary>
-    /// Color takes components from 0 to 1, so these values are clamped and come out as white unless
-    /// set in the inspector.
+    /// Given as 0 to 255 bytes, which Color32 converts to Color's 0 to 1 components.
     /// </summary>
     [SerializeField]
-    private Color normalColor = new Color(51, 51, 51);
+    private Color normalColor = new Color32(51, 51, 51, 255);
     [SerializeField]
-    private Color selectedColor = new Color(30, 101, 23);
+    private Color selectedColor = new Color32(30, 101, 23, 255);
 
     [SerializeField]
     private TextMeshProUGUI[] productLabels;

@@ -166,11 +166,8 @@ public class UIAlertaItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
         coast.text = currentAlert.currentProduct > 0 ? IntExtension.ToMoney(currentAlert.products[selectedProductIndex].price) : "<color=#6e6cf5>Indefinido";
 
-        // Only enables; picking "no product" later does not disable the row here.
-        if(currentAlert.currentProduct > 0) 
-        {
-            interactable = true;
-        }
+        // A row without a product is disabled, also when reused or when the product is cleared.
+        interactable = currentAlert.currentProduct > 0;
     }
 
     private void UpdateView()
@@ -196,6 +193,11 @@ public class UIAlertaItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     private void OnDestroy()
     {
         definitionButton.onClick.RemoveListener(onDefinitionHandler);
+        if (currentAlert)
+        {
+            currentAlert.onPlanning.RemoveListener(onAlertPlanning);
+            currentAlert.onProductSelect.RemoveListener(onAlertProductSelect);
+        }
     }
 
     private void onDefinitionHandler()

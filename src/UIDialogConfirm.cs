@@ -36,6 +36,10 @@ public class UIDialogConfirm : UIScreen
         {
             YesLabel.text = "Sim*";
         }
+        else
+        {
+            YesLabel.text = "Sim";
+        }
 
         // Rebuild now so the dialog is resized for the new text in the same frame.
         LayoutRebuilder.ForceRebuildLayoutImmediate(bodyLayout.transform as RectTransform);

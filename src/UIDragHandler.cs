@@ -38,6 +38,8 @@ public class UIDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         // Hovering a slot opens it; leaving all slots closes the last one opened.
         if (current)
         {
+            if (currentSlot != null && currentSlot != current)
+                currentSlot.ChangeToClosed();
             currentSlot = current;
             currentSlot.ChangeToOpen();
         }
@@ -67,6 +69,7 @@ public class UIDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         {
             // A drop outside any slot sends the item back to where it started.
             trans.anchoredPosition = startPosition;
+            TextRef.DOFade(1, 0.3f).SetUpdate(true);
         }
 
     }
@@ -78,6 +81,7 @@ public class UIDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         trans.anchoredPosition = startPosition;
         trans.localScale = new Vector3(1, 1, 1);
         canvasGrp.alpha = 1;
+        TextRef.DOFade(1, 0.3f).SetUpdate(true);
     }
 
     /// <summary>
@@ -90,9 +94,9 @@ public class UIDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler, IEn
         Vector2 screen = new Vector2(Screen.width, Screen.height);
         float widthRate = screen.x / reference.x;
         float heightRate = screen.y / reference.y;
-        // matchWidthOrHeight blends the two ratios linearly, 0 meaning width only and 1 height
-        // only.
-        float rate = Mathf.Lerp(widthRate, heightRate, _canvasScaler.matchWidthOrHeight);
+        // matchWidthOrHeight blends the two ratios in log space, as the CanvasScaler does, 0
+        // meaning width only and 1 height only.
+        float rate = Mathf.Pow(widthRate, 1 - _canvasScaler.matchWidthOrHeight) * Mathf.Pow(heightRate, _canvasScaler.matchWidthOrHeight);
         return vec / rate;
     }
 

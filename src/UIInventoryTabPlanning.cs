@@ -19,8 +19,8 @@ public class UIInventoryTabPlanning : UIInventoryTabAbstract
     private List<UIAlertaItem> items = new List<UIAlertaItem>();
 
     /// <summary>
-    /// Rows are reused rather than destroyed, because a row stays subscribed to its alert until it
-    /// is given another one.
+    /// Rows are reused rather than destroyed; a row stays subscribed to its alert until it is given
+    /// another one or destroyed.
     /// </summary>
     public override void SetValue(AlertDB alerts, PlayerGameData playerGameData)
     {

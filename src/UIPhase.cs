@@ -138,9 +138,8 @@ public class UIPhase : MonoBehaviour
                     if (alertDB.pickables[i].solved) qtdSolvedAlerts++;
                 }
 
-                // If no alert is approved the division gives infinity or NaN instead of being
-                // guarded like phase 4.
-                phasesProgress[2] = Mathf.Max(0.05f, qtdSolvedAlerts / (float)qtdApprovidAlerts);
+                // As in phase 4, no approved alert gives 0.05.
+                phasesProgress[2] = Mathf.Max(0.05f, qtdApprovidAlerts == 0 ? 0 : qtdSolvedAlerts / (float)qtdApprovidAlerts);
 
                 goto case 2;
             case 2:

@@ -94,6 +94,10 @@ public class UIProductProvider : MonoBehaviour
     private void OnDestroy()
     {
         button.onClick.RemoveListener(ButtonOnClick);
+        if(product != null)
+        {
+            product.onState.RemoveListener(OnProductState);
+        }
     }
 
     private void OnProductState()

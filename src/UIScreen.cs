@@ -223,6 +223,11 @@ public class UIScreen : MonoBehaviour
 
         Vector2 modalStartPosition = startPosition ?? Vector2.zero;
 
+        // A running hide is stopped, so its completion does not close the screen shown again.
+        background.DOKill();
+        modalTransform.DOKill();
+        modal.DOKill();
+
         background.gameObject.SetActive(true);
         modal.gameObject.SetActive(true);
 

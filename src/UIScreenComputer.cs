@@ -91,6 +91,7 @@ public class UIScreenComputer : UIScreen
     {
         if (windowsClosed)
         {
+            cpWindows.DOKill();
             cpWindows.gameObject.SetActive(true);
             cpWindows.DOFade(1f, 0.3f).SetUpdate(true);
             windowsBackground.DOSizeDelta(new Vector2(0.0f, 264), 0.3f).SetUpdate(true);
@@ -98,8 +99,7 @@ public class UIScreenComputer : UIScreen
         }
         else
         {
-            cpWindows.gameObject.SetActive(false);
-            cpWindows.DOFade(0f, 0.3f).SetUpdate(true);
+            cpWindows.DOFade(0f, 0.3f).SetUpdate(true).OnComplete(() => cpWindows.gameObject.SetActive(false));
             windowsBackground.DOSizeDelta(new Vector2(0.0f, 0), 0.3f).SetUpdate(true);
             windowsClosed = true;
         }

@@ -166,7 +166,9 @@ public class UIScreenDialogue : UIScreen
             }
 
             balloons[paragraph].gameObject.SetActive(true);
-            balloons[paragraph].GetComponentInChildren<TextMeshProUGUI>().text = labels[i];
+            TextMeshProUGUI balloonLabel = balloons[paragraph].GetComponentInChildren<TextMeshProUGUI>();
+            // A paragraph's later lines are joined to its balloon with line breaks.
+            balloonLabel.text = i > 0 && labels[i].Length > 0 && labels[i - 1].Length > 0 ? balloonLabel.text + "\n" + labels[i] : labels[i];
         }
 
         for (int i = paragraph + 1; i < balloons.Count; i++)

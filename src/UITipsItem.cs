@@ -46,6 +46,8 @@ public class UITipsItem : MonoBehaviour
         detailsButton.gameObject.SetActive(false);
         ShowPrice(tip);
 
+        // A card set again keeps a single buy listener.
+        buyButton.onClick.RemoveAllListeners();
         // Buying marks the tip picked, then spends stars by marking collected but unused ones as
         // used, in array order.
         buyButton.onClick.AddListener(() =>
@@ -76,6 +78,7 @@ public class UITipsItem : MonoBehaviour
         buyButton.gameObject.SetActive(false);
         detailsButton.gameObject.SetActive(true);
 
+        detailsButton.onClick.RemoveAllListeners();
         detailsButton.onClick.AddListener(() =>
             {
                 UIScreen.InvokeScreen<UIScreenTipsDetails>().SetValue(id);

@@ -61,7 +61,7 @@ public class UIToggleGroupList : MonoBehaviour
             this.onValueChanged.Invoke(m_value);
 
             // An out-of-range value such as -1 shows the placeholder.
-            var hasValue = value >= 0 && value < items.Count;
+            var hasValue = value >= 0 && value < m_options.Count;
             placeholder.gameObject.SetActive(!hasValue);
             label.gameObject.SetActive(hasValue);
             if (hasValue)
@@ -106,8 +106,9 @@ public class UIToggleGroupList : MonoBehaviour
             // Toggles beyond the option count stay hidden for later reuse.
             items[i].gameObject.SetActive(i < m_options.Count);
             items[i].isOn = m_value == i;
-            // The modulo keeps hidden extra toggles from indexing past the option list.
-            items[i].GetComponentInChildren<TextMeshProUGUI>().text = m_options[i % m_options.Count];
+            // The modulo keeps hidden extra toggles from indexing past the option list; with no
+            // options they are left blank.
+            items[i].GetComponentInChildren<TextMeshProUGUI>().text = m_options.Count == 0 ? "" : m_options[i % m_options.Count];
         }
 
         // Height fits every option. For example, 30-high items and 5 options give 150, and the

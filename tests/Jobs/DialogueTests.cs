@@ -21,7 +21,7 @@ public class DialogueTests : GameTest
         var s = Enumerable.Range(0, 3).Select(_ => d.AddNode<DialogueSentence>()).ToArray();
         s[0].data = new DialogueSentenceData { name = speaker, Text = "Olá, {{USER}}!\n\nTemos um problema." };
         s[0].answers = new[] { "Sim", "Não" };
-        s[1].data = new DialogueSentenceData { name = speaker, Text = "Vamos ver." };
+        s[1].data = new DialogueSentenceData { name = speaker, Text = "Vamos ver.\nVenha comigo." };
         s[1].answers = new[] { "" };
         s[2].data = new DialogueSentenceData { name = speaker, Text = "Até logo." };
         s[0].GetOutputPort("answers 0").Connect(s[1].GetInputPort("input"));
@@ -95,6 +95,7 @@ public class DialogueTests : GameTest
 
         Choose(0);
         Assert.Equal("FALA 2 DE 3", Label("amountLabel"));
+        Assert.Equal("Vamos ver.\nVenha comigo.", Get<List<RectTransform>>(screen, "balloons")[0].GetComponentInChildren<TextMeshProUGUI>().text);
         Assert.Equal(new[] { "Ler mais" }, Answers());
         Choose(0);
         Assert.Equal("FALA 3 DE 3", Label("amountLabel"));

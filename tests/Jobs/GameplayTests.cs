@@ -426,12 +426,15 @@ public class GameplayTests : GameTest
         var alerts = new[] { NewAlert(1), NewAlert(2), NewAlert(3) };
         var document = NewDocument("Ata");
         NewGame(alerts, documents: new[] { document });
+        data.SetPhase(3);
+        var bars = MakePhaseBars();
+        Seconds(0.5f);
+        Assert.Equal(0.05f, Bars(bars)[2]); // nothing approved yet
         foreach (var alert in alerts) { alert.Pickup(); alert.Planning(); alert.SetProduct(1); alert.Approve(); }
         alerts[0].Solve();
         alerts[0].Declare();
         document.Pickup();
         data.SetPhase(4);
-        var bars = MakePhaseBars();
         Seconds(0.5f);
         Assert.Equal(new[] { 1f, 1f, 1f / 3, 0.5f }, Bars(bars));
 

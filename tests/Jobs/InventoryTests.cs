@@ -120,6 +120,14 @@ public class InventoryTests : GameTest
         Assert.True(roof.isPlanning);
         Press(row);
         Assert.False(roof.isPlanning);
+
+        // Rows and cards are gone with the screen; their alert and products live on.
+        Object.Destroy(planning.gameObject);
+        foreach (var card in providers) Object.Destroy(card.gameObject);
+        Frames(1);
+        roof.Planning();
+        roof.products[0].SetState(Product.STATE.QUOTED);
+        Assert.Empty(StandIn.errors);
     }
 
     [Fact]
@@ -138,6 +146,7 @@ public class InventoryTests : GameTest
         var rows = Rows<UIAlertaItem>(planning);
         Assert.Equal(new[] { door, roof }, rows.Select(r => r.currentAlert));
         Assert.Equal("<color=#6e6cf5>Indefinido", Get<TextMeshProUGUI>(rows[0], "coast").text);
+        Assert.Equal(new Color32(108, 108, 241, 40), (Color32)Get<Image>(rows[0], "toggleImage").color); // reused row, no product
         Press(rows[1]);
         Assert.True(roof.isPlanning);
 
@@ -195,6 +204,7 @@ public class InventoryTests : GameTest
         Assert.Equal(3, cards.Length);
         Assert.All(cards, c => Assert.True(Get<Button>(c, "buyButton").interactable));
 
+        cards[0].SetValue(tips.pickables[0], 0); // a refresh keeps one buy
         Click(BuyOf(0));
         Assert.True(tips.pickables[0].picked);
         Assert.Equal(new[] { true, false, false }, stars.pickables.Select(s => s.used));
@@ -210,5 +220,11 @@ public class InventoryTests : GameTest
 
         Click(Get<Button>(cards[1], "detailsButton"));
         Assert.Equal("Guarde as notas", Get<TextMeshProUGUI>(tipsDetails, "title").text);
+
+        tipsScreen.Hide();
+        Frames(1);
+        tipsScreen.Show(); // opened again while closing
+        Seconds(1);
+        Assert.True(Get<CanvasGroup>(tipsScreen, "modal").gameObject.activeSelf);
     }
 }

@@ -179,6 +179,12 @@ public class WebTests : GameTest
 
         Field(r, "nameField").text = "Ana Maria";
         Assert.Equal(-1, users.value);
+
+        PlayerManager.DeleteAll();
+        r.gameObject.SetActive(false);
+        r.gameObject.SetActive(true); // the form opened again with no profile left
+        Assert.False(users.interactable);
+        Assert.Empty(StandIn.errors);
     }
 
     // ---- 4 School search, older control
