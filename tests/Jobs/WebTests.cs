@@ -186,6 +186,11 @@ public class WebTests : GameTest
         Click(Get<Button>(users, "toggleButton"));
         Click(Get<List<Toggle>>(users, "items")[2]);
         Assert.Equal("Ana", Field(r, "nameField").text);
+        PlayerManager.DeleteAll();
+        r.gameObject.SetActive(false);
+        r.gameObject.SetActive(true); // the form opened again with no profile left
+        Assert.False(users.interactable);
+        Assert.Empty(StandIn.errors);
     }
 
     // ---- 4 School search, older control
