@@ -23,9 +23,9 @@ public class AlertPickup : Pickable<Alert> {
     }
 
     void CheckPlayerPhase() {
-        // Alert pickups appear only from phase 2 on. A missing data or game-data reference skips
-        // the phase gate, but the picked and activated flags still hide it.
+        // Alert pickups appear only from phase 2 on. A missing game-data reference skips the phase
+        // gate; a missing data, the picked and the activated flags hide it.
         bool activated = !data || !playerGameData || playerGameData.GetPhase() >= 2;
-        gameObject.SetActive(activated && !data.picked && data.activated);
+        gameObject.SetActive(activated && data && !data.picked && data.activated);
     }
 }

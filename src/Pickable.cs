@@ -50,19 +50,20 @@ public abstract class Pickable<T> : MonoBehaviour where T : PickableData{
 
     protected virtual void OnDestroy()
     {
-        data.onPicked.RemoveListener(OnPickup);
+        if(data) data.onPicked.RemoveListener(OnPickup);
         SaveManager.onLoad -= OnLoad;
     }
 
     /// <summary>
     /// Guards against callbacks arriving after the object was destroyed, because the static onLoad
-    /// event can fire late.
+    /// event can fire late, and against a pickup with no data, which its subclass hides.
     /// </summary>
     protected virtual void OnLoad() {
-        if(!this) return;
+        if(!this || !data) return;
         if(data.picked) {
             data.onPicked.RemoveListener(OnPickup);
         } else {
+            data.onPicked.RemoveListener(OnPickup);
             data.onPicked.AddListener(OnPickup);
         }
 

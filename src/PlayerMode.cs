@@ -137,16 +137,25 @@ public class PlayerMode : SaveBase<PlayerMode.SaveStruct>
 
     void OnLoadComplete()
     {
-        // Each extra onLoad adds another listener per pickable, so one pick can award points more
-        // than once.
+        // Removing before adding keeps one listener per pickable when onLoad fires again, so one
+        // pick awards its points once.
         for (int i = 0; i < alerts.pickables.Length; i++)
+        {
+            alerts.pickables[i].onPicked.RemoveListener(OnAlertChange);
             alerts.pickables[i].onPicked.AddListener(OnAlertChange);
+        }
 
         for (int i = 0; i < stars.pickables.Length; i++)
+        {
+            stars.pickables[i].onPicked.RemoveListener(OnStarPicked);
             stars.pickables[i].onPicked.AddListener(OnStarPicked);
+        }
 
         for (int i = 0; i < documents.pickables.Length; i++)
+        {
+            documents.pickables[i].onPicked.RemoveListener(OnDocumentPicked);
             documents.pickables[i].onPicked.AddListener(OnDocumentPicked);
+        }
 
         DialogueManager.instance.onComplete -= OnDialogueComplete;
         DialogueManager.instance.onComplete += OnDialogueComplete;
@@ -169,8 +178,8 @@ public class PlayerMode : SaveBase<PlayerMode.SaveStruct>
 
     void OnDialogueComplete()
     {
-        // Instance IDs are assigned per session by Unity, so this key can differ across runs.
-        string id = DialogueManager.instance.GetDialogue().GetInstanceID().ToString();
+        // The dialogue asset's name stays the same across runs, as instance IDs do not.
+        string id = DialogueManager.instance.GetDialogue().name;
         // The "1" tuple marks a dialogue as rewarded so points are given once per key.
         if (string.IsNullOrEmpty(SaveManager.GetTuple(id))) data.AddPoints(POINTS_NEW_DIALOGUE);
         SaveManager.SetTuple(id, "1");

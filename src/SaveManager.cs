@@ -17,7 +17,8 @@ public static class SaveManager
 
     static List<ISaveBase> objects = new List<ISaveBase>();
     /// <summary>
-    /// Shared across slots; loading a slot overwrites matching keys but keeps keys absent from it.
+    /// Holds the current slot's keys; loading it again overwrites matching keys but keeps keys
+    /// absent from it.
     /// </summary>
     static Dictionary<string, string> jsonObject = new Dictionary<string, string>();
 
@@ -67,7 +68,7 @@ public static class SaveManager
         // Switching slot forces a reload; the same slot keeps the current state.
         if (slot == _slot) return;
         slot = _slot;
-        // jsonObject is not cleared, so keys from the old slot can leak into the new one.
+        jsonObject.Clear();
         isLoaded = false;
     }
 
@@ -91,7 +92,7 @@ public static class SaveManager
         for (int i = objects.Count - 1; i >= 0; i--)
         {
             // Uses Unity's overloaded null check to drop destroyed components.
-            if (objects[i] == null)
+            if ((objects[i] as UnityEngine.Object) == null)
                 objects.RemoveAt(i);
         }
     }
@@ -185,9 +186,6 @@ public static class SaveManager
         string data = Json.Serialize(jsonObject);
         PlayerPrefs.SetString(GetSlotKey(), data);
         onSave();
-        // Cleared after saving so the next Save rereads PlayerPrefs; PlayerPrefs.Save is not
-        // called here.
-        isLoaded = false;
     }
 
     static string GetSlotKey()

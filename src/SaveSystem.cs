@@ -32,15 +32,14 @@ public class SaveSystem : MonoBehaviour
     public void Save(){
         foreach (ISave obj in objsTOSave)
         {
-            // filesSaved only grows here, and its count decides where commas go in
-            // GetTogetherObjects.
+            // filesSaved only grows here.
             filesSaved.Add(JsonUtility.ToJson(obj.Save()).ToString());
         }
         GetTogetherObjects(); 
     }
 
     public void RemoveListener(ISave obj){
-        objsTOSave.Clear();
+        objsTOSave.Remove(obj);
         filesSaved.Remove(JsonUtility.ToJson(obj.Save()).ToString());
     }
 
@@ -149,14 +148,13 @@ public class SaveSystem : MonoBehaviour
 
     public int NewSave(){
         arrayIndex = indexList.Split('_');
-        // The new slot is one above the last entry, not the highest; "0_1_3" gives 4.
-        int plus = int.Parse(arrayIndex[arrayIndex.Length-1]) + 1;
+        // The new slot is one above the last entry, not the highest; "0_1_3" gives 4 and an empty
+        // list 0.
+        int plus = indexList == "" ? 0 : int.Parse(arrayIndex[arrayIndex.Length-1]) + 1;
         currentIndex = plus;
-        indexList += '_' + plus.ToString();
+        indexList += (indexList == "" ? "" : "_") + plus.ToString();
         PlayerPrefs.SetString("IndexList", indexList);
         Save();
-        PlayerPrefs.SetString($"SaveCurrentFile_{currentIndex}", json);
-        OnSavedFilesEvent.Invoke();
         return plus;
     }
 

@@ -22,9 +22,9 @@ public class StarPickup : Pickable<Star> {
     }
 
     void CheckPlayerPhase() {
-        // Shown once the player's phase reaches the star's phase. Missing references skip the
-        // gate.
+        // Shown once the player's phase reaches the star's phase. A missing game-data reference
+        // skips the gate; a missing data hides it.
         bool activated = !data || !playerGameData || playerGameData.GetPhase() >= data.phase;
-        gameObject.SetActive(activated && !data.picked);
+        gameObject.SetActive(activated && data && !data.picked);
     }
 }

@@ -170,6 +170,11 @@ public class GameplayTests : GameTest
         NewGame(stars: stars);
         data.SetPhase(1);
         var pickup = Make<StarPickup>(p => { Set(p, "data", stars[1]); Set(p, "playerGameData", data); });
+        Frames(1);
+        SaveManager.Load(); // loaded again before the pick
+        data.SetPhase(1);
+        int points = data.GetPoints(), explosions = 0;
+        pickup.onPickup.AddListener(() => explosions++);
         var screen = Make<UIScreenStar>(s => Set(s, "stars", starDB));
         var details = Make<UIScreenLettersDetails>(s => Set(s, "starDBs", starDB));
         var letters = Make<UIScreenLetters>(s =>
@@ -190,6 +195,7 @@ public class GameplayTests : GameTest
         Seconds(0.5f);
         Assert.True(stars[1].picked);
         Assert.False(pickup.gameObject.activeSelf);
+        Assert.Equal((1, points + 15), (explosions, data.GetPoints()));
         Assert.Equal("Carta B", Text(details, "title"));
         Assert.Equal("1 de 1", Text(details, "TxtqtdLettersCol"));
 
@@ -266,11 +272,13 @@ public class GameplayTests : GameTest
         NewGame(new[] { alert });
         data.SetPhase(1);
         var pickup = Make<AlertPickup>(p => { Set(p, "data", alert); Set(p, "playerGameData", data); });
+        var empty = Make<AlertPickup>(p => Set(p, "playerGameData", data)); // no alert assigned
         var screen = Make<UIScreenAlert>(s => Set(s, "alerts", alertDB));
         Frames(1);
         Assert.False(pickup.gameObject.activeSelf);
         data.SetPhase(2);
         Assert.True(pickup.gameObject.activeSelf);
+        Assert.False(empty.gameObject.activeSelf);
 
         pickup.Pick();
         Seconds(0.5f);
@@ -280,6 +288,8 @@ public class GameplayTests : GameTest
         Seconds(0.5f);
         Assert.True(alert.picked);
         Assert.False(pickup.gameObject.activeSelf);
+        Object.Destroy(empty.gameObject);
+        Frames(1);
         AssertNoErrors();
     }
 

@@ -135,6 +135,38 @@ public class SaveTests : GameTest
         Assert.Empty(StandIn.errors);
     }
 
+    void CompleteDialogue(string name)
+    {
+        var dialogue = ScriptableObject.CreateInstance<Dialogue>();
+        dialogue.name = name;
+        dialogue.AddNode<DialogueSentence>();
+        DialogueManager.instance.SetDialogue(dialogue);
+        DialogueManager.instance.Next(0);
+    }
+
+    [Fact]
+    public void KeysKeepTheirLastSavedValueInTheirOwnSlotAndADialogueRewardsOnceAcrossRestarts()
+    {
+        Boot();
+        CompleteDialogue("Diretora");
+        Assert.Equal(25, data.GetPoints());
+        SaveManager.SetTuple("dica", "1"); SaveManager.SetTuple("mapa", "1");
+        SaveManager.Save();
+        SaveManager.SetTuple("dica", "2"); SaveManager.DeleteTuple("mapa");
+        SaveManager.Save();
+
+        Restart();
+        Assert.Equal(("2", null), (SaveManager.GetTuple("dica"), SaveManager.GetTuple("mapa")));
+        CompleteDialogue("Diretora"); // the same dialogue, a new session
+        Assert.Equal(25, data.GetPoints());
+
+        // Another slot holds only its own keys.
+        SaveManager.SetSlot(1);
+        SaveManager.Save();
+        Assert.DoesNotContain("dica", PlayerPrefs.GetString("SaveSlot_1"));
+        Assert.Empty(StandIn.errors);
+    }
+
     [Fact]
     public void NumberedSaveFileKeepsEachObjectUnderItsIdAndIsDeleted()
     {
@@ -143,6 +175,8 @@ public class SaveTests : GameTest
         var player = Make<TesteSaveSystem>(t => t.ID = "player");
         var door = Make<TesteSaveTwo>(t => { t.ID = "door"; t.uiRef = ui; });
         ui.saveTwoRef = door;
+        UnityEngine.Object.Destroy(Make<TesteSaveTwo>(t => { t.ID = "vaso"; t.uiRef = ui; }).gameObject);
+        Frames(1); // one object gone, the others still saved
         door.isClosed = true; door.transform.position = new Vector3(1, 2, 3); ui.textTosend.text = "porta fechada";
 
         ui.NewSave();               // file 1
@@ -161,6 +195,10 @@ public class SaveTests : GameTest
         Frames(1);
         Assert.Equal("0", ui.savedIndex.text);
         Assert.False(PlayerPrefs.HasKey("SaveCurrentFile_1"));
+        ui.indexEntrace.text = "0"; ui.DeleteSave();
+        ui.NewSave(); // the list was empty
+        Frames(1);
+        Assert.Equal("0", ui.savedIndex.text);
         Assert.Empty(StandIn.errors);
     }
 
