@@ -155,6 +155,8 @@ public class SaveSystem : MonoBehaviour
         indexList += (indexList == "" ? "" : "_") + plus.ToString();
         PlayerPrefs.SetString("IndexList", indexList);
         Save();
+        PlayerPrefs.SetString($"SaveCurrentFile_{currentIndex}", json);
+        OnSavedFilesEvent.Invoke();
         return plus;
     }
 
