@@ -24,8 +24,11 @@ public class AnimationSoundByTimeBehaviour : StateMachineBehaviour
         float normalizedTime = stateInfo.normalizedTime - (int)stateInfo.normalizedTime;
 
         for (int i = 0; i < data.Length; i++) {
-            // Fires each mark passed strictly between last frame's time and this frame's.
-            if (data[i].normalizedTime > previousNormalizedTime && data[i].normalizedTime < normalizedTime) {
+            // Fires each mark passed strictly between last frame's time and this frame's; on a wrap
+            // to the next cycle, the marks after last frame's time and those before this frame's.
+            if (normalizedTime < previousNormalizedTime
+                    ? data[i].normalizedTime > previousNormalizedTime || data[i].normalizedTime < normalizedTime
+                    : data[i].normalizedTime > previousNormalizedTime && data[i].normalizedTime < normalizedTime) {
                 if (!source) {
                     // The AudioSource is added on first play and reused afterwards.
                     source = animator.gameObject.AddComponent<AudioSource>();

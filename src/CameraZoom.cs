@@ -81,6 +81,9 @@ public class CameraZoom : MonoBehaviour
             }
             yield return new WaitForFixedUpdate();
         }
+
+        // Once there, zooming in shrinks the size to qtdZoom and zooming out grows it back.
+        StartCoroutine(isZoomIn ? ZoomFocus(speed, qtdZoom) : RemoveZoom(speed));
     }
 
     /// <summary>

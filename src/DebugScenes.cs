@@ -8,10 +8,14 @@ public class DebugScenes : MonoBehaviour
     [SerializeField] private bool showScenes;
     [SerializeField] private string[] ignore;
     private string[] scenes;
+    private static DebugScenes instance;
 
     void Start()
     {
-        // Keeps this menu alive across scene loads, so it stays available in every level.
+        // Keeps this menu alive across scene loads, so it stays available in every level; a copy
+        // in a reloaded scene destroys itself.
+        if (instance) { Destroy(gameObject); return; }
+        instance = this;
         DontDestroyOnLoad(gameObject);
 
         int count = SceneManager.sceneCountInBuildSettings;

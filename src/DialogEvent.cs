@@ -6,7 +6,8 @@ public class DialogEvent : MonoBehaviour
 
     private void Awake()
     {
-        // Replaces any inspector-assigned Dialogue when the object wakes.
-        DialogueFull = new Dialogue();
+        // Creates an empty Dialogue only when none is assigned in the inspector.
+        if (DialogueFull == null)
+            DialogueFull = ScriptableObject.CreateInstance<Dialogue>();
     }
 }

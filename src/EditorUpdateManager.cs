@@ -7,6 +7,14 @@ using System.Collections.Generic;
 /// </summary>
 public static class EditorUpdateManager
 {
+#if UNITY_EDITOR
+    // The first Add registers Update with the editor's update loop.
+    static EditorUpdateManager()
+    {
+        UnityEditor.EditorApplication.update += Update;
+    }
+#endif
+
     public static void Add(Func<bool> completed, Action continueWith)
     {
         jobs.Add(new Job(completed, continueWith));

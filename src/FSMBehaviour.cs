@@ -49,7 +49,7 @@ public class FSMBehaviour : MonoBehaviour
             PatrolState = fsm.AddState("PatrolState");
 
             IdleState.AddTransition("ToPatrol", PatrolState);
-            PatrolState.AddTransition("ToIdle", SitState);
+            PatrolState.AddTransition("ToIdle", IdleState);
 
             IdleAction = new IdleAction(IdleState,this);
 

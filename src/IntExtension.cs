@@ -11,12 +11,13 @@ public static class IntExtension
         // Treats balance as cents: 123456 becomes green "1.234,56", with the cents at 70% size.
         string str = balance >= 0 ? colorGreen : colorRed;
 
-        string balanceStr = balance.ToString();
+        string balanceStr = Mathf.Abs(balance).ToString();
 
-        // Pads to at least three digits, so 5 shows as 0,05.
+        // Pads the digits to at least three, so 5 shows as 0,05 and -5 as -0,05.
         while (balanceStr.Length < 3) {
             balanceStr = "0" + balanceStr;
         }
+        if (balance < 0) balanceStr = "-" + balanceStr;
 
         for (int i = balanceStr.Length - 1; i >= 0; i--) {
             if (i == 1) {

@@ -43,8 +43,6 @@ public class PlayerUIExample : MonoBehaviour
 			GUIInputString("NOME", ref cPlayer.name);
 			GUIInputString("CPF", ref cPlayer.cpf);
 			GUIInputString("EMAIL", ref cPlayer.email);
-			// Genre is stored as the lowercase constants; PlayerSpawn compares against "Feminino",
-			// so these values do not select the female model there.
 			GUIInputTwoToggle("GÊNERO", GENRE_MALE, GENRE_FEMALE, ref cPlayer.genre);
 			GUIInputString("ATIVIDADE", ref cPlayer.position);
 			
@@ -86,8 +84,8 @@ public class PlayerUIExample : MonoBehaviour
 		GUILayout.EndScrollView();
 	}
 	
-	const string GENRE_MALE = "masculino";
-	const string GENRE_FEMALE = "feminino";
+	const string GENRE_MALE = "Masculino";
+	const string GENRE_FEMALE = "Feminino";
 	
 	/// <summary>
 	/// exibir dados de player

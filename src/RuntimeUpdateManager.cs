@@ -28,13 +28,13 @@ public static class RuntimeUpdateManager
 
     public static void Add(Func<bool> completed, Action continueWith)
     {
-        // A coroutine starts only when the list was empty; a running one picks up the new job.
-        var inProgress = jobs.Any();
-
+        // A coroutine starts only when none runs, or its holder was destroyed; a running one picks
+        // up the new job.
         jobs.Add(new Job(completed, continueWith));
 
-        if (!inProgress)
+        if (!inProgress || !coroutineHolder)
         {
+            inProgress = true;
             // StartCoroutine runs the first pass at once, so an already true condition runs its
             // callback inside Add.
             GetHolder().StartCoroutine(UpdateCoroutine());
@@ -56,12 +56,19 @@ public static class RuntimeUpdateManager
 
     private static IEnumerator UpdateCoroutine()
     {
-        // One pass per frame. The coroutine ends when the list empties, and the next Add restarts
-        // it.
-        while (jobs.Any())
+        // One pass per frame. The coroutine ends when the list empties or a job throws, and the
+        // next Add restarts it.
+        try
         {
-            Update();
-            yield return null;
+            while (jobs.Any())
+            {
+                Update();
+                yield return null;
+            }
+        }
+        finally
+        {
+            inProgress = false;
         }
     }
 
@@ -78,4 +85,5 @@ public static class RuntimeUpdateManager
     }
 
     private static readonly List<Job> jobs = new List<Job>();
+    private static bool inProgress;
 }

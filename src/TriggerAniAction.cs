@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// FSM action that turns to rotY, then holds an animator bool until duration runs out, then
-/// finishes or loops.
+/// FSM action that turns to rotY when lookAt is set, then holds an animator bool until duration
+/// runs out, then finishes or loops.
 /// </summary>
 public class TriggerAniAction : FSMAction
 {
@@ -37,8 +37,8 @@ public class TriggerAniAction : FSMAction
     public override void OnEnter()
     {
         turning = lookAt;
-        // turning always starts true, so the turn happens even when lookAt is false.
-        turning = true;
+        // Without lookAt there is no turn, so the animation starts at once.
+        if (!turning) anim.SetBool(nameAni, true);
         duration = cachedDuration;
     }
 

@@ -69,6 +69,17 @@ public class AvatarNpcTests : GameTest
         Assert.Equal("male(Clone)", MovePlayer.current.name);
         Seconds(1);
         Assert.Equal(new Vector3(0, 0, 1.5f), MovePlayer.current.transform.position);
+
+        // A profile made on the profiles screen with the female option gets the female avatar on the next load.
+        Make<PlayerUIExample>();
+        GUIHost.Press("Create");
+        Frames(1);
+        GUIHost.Flip("Feminino");
+        GUIHost.Press("Criar");
+        Frames(2);
+        PlayerManager.SelectPlayer(PlayerManager.GetPlayers()[0]);
+        SaveManager.Load();
+        Assert.Equal("female(Clone)", MovePlayer.current.name);
     }
 
     [Fact]
@@ -133,6 +144,11 @@ public class AvatarNpcTests : GameTest
         zoom.ZoomIn(target, 2, 1);
         Seconds(1);
         Assert.Equal(target.position, lens.m_Follow.position);
+        Assert.Equal(2, lens.m_Lens.OrthographicSize);
+        zoom.ZoomOut(1);
+        Seconds(1);
+        Assert.Same(Get<Transform>(zoom, "player"), lens.m_Follow);
+        Assert.Equal(5, lens.m_Lens.OrthographicSize);
     }
 
     [Fact]
@@ -176,6 +192,8 @@ public class AvatarNpcTests : GameTest
         walker.ResumeMov();
         Seconds(5);
         Assert.Equal(new Vector3(7, 0, 7), walker.transform.position);
+        Seconds(2.25f); // the patrol's end sends it back to idle, and the next patrol starts at the first point
+        Assert.Equal(new Vector3(7, 0, 0), walker.transform.position);
         Assert.Equal(Vector3.zero, sitter.transform.position);
         Assert.Empty(StandIn.errors);
     }
@@ -207,5 +225,10 @@ public class AvatarNpcTests : GameTest
         Assert.Null(anim.GetComponent<AudioSource>());
         sound.OnStateUpdate(anim, new AnimatorStateInfo { normalizedTime = 2.6f }, 0);
         Assert.Equal(new[] { step }, anim.GetComponent<AudioSource>().oneShots);
+        // A mark near the cycle's end sounds on the frame that wraps past it.
+        Set(sound, "data", new[] { new AnimationSoundByTimeBehaviour.AnimationSoundData { normalizedTime = 0.98f, randomClips = new[] { step } } });
+        sound.OnStateUpdate(anim, new AnimatorStateInfo { normalizedTime = 2.95f }, 0);
+        sound.OnStateUpdate(anim, new AnimatorStateInfo { normalizedTime = 3.05f }, 0);
+        Assert.Equal(2, anim.GetComponent<AudioSource>().oneShots.Count);
     }
 }

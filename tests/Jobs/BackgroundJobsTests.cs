@@ -1,4 +1,6 @@
 // Job 33: background jobs.
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BackgroundJobsTests : GameTest
@@ -14,5 +16,16 @@ public class BackgroundJobsTests : GameTest
         ready = true;
         Frames(3);
         Assert.Equal(1, runs);
+
+        // A scene load destroys the jobs' holder while one waits; it and the next job still run.
+        ready = false;
+        UpdateManager.Add(() => ready, () => runs++);
+        StandIn.RegisterScene("Sala", () => { });
+        SceneManager.LoadScene("Sala");
+        Frames(1);
+        UpdateManager.Add(() => ready, () => runs++);
+        ready = true;
+        Frames(2);
+        Assert.Equal(3, runs);
     }
 }

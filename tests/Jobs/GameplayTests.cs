@@ -124,12 +124,12 @@ public class GameplayTests : GameTest
             GUIHost.Press("Create");
             Frames(1);
             GUIHost.Type("NOME", name);
-            GUIHost.Flip("feminino");
+            GUIHost.Flip("Feminino");
             GUIHost.Press("Criar");
             Frames(2);
         }
         Assert.Equal(new[] { "Bia", "Ana" }, PlayerManager.GetPlayers().Select(p => p.name));
-        Assert.Equal("feminino", PlayerManager.GetPlayers()[0].genre);
+        Assert.Equal("Feminino", PlayerManager.GetPlayers()[0].genre);
         Assert.Contains("Ana", GUIHost.labels);
 
         GUIHost.Press("delete"); // the oldest is drawn first
