@@ -124,7 +124,7 @@ public class PlayerMode : SaveBase<PlayerMode.SaveStruct>
         // Listeners attached in OnLoadComplete are removed here so destroyed instances are not
         // called by pickables.
         for (int i = 0; i < alerts.pickables.Length; i++)
-            alerts.pickables[i].onPicked.RemoveListener(OnAlertChange);
+            alerts.pickables[i].onPicked.RemoveListener(OnAlertPicked);
 
         for (int i = 0; i < stars.pickables.Length; i++)
             stars.pickables[i].onPicked.RemoveListener(OnStarPicked);
@@ -141,8 +141,8 @@ public class PlayerMode : SaveBase<PlayerMode.SaveStruct>
         // pick awards its points once.
         for (int i = 0; i < alerts.pickables.Length; i++)
         {
-            alerts.pickables[i].onPicked.RemoveListener(OnAlertChange);
-            alerts.pickables[i].onPicked.AddListener(OnAlertChange);
+            alerts.pickables[i].onPicked.RemoveListener(OnAlertPicked);
+            alerts.pickables[i].onPicked.AddListener(OnAlertPicked);
         }
 
         for (int i = 0; i < stars.pickables.Length; i++)
@@ -161,7 +161,7 @@ public class PlayerMode : SaveBase<PlayerMode.SaveStruct>
         DialogueManager.instance.onComplete += OnDialogueComplete;
     }
     
-    private void OnAlertChange(PickableData pickableData)
+    private void OnAlertPicked(PickableData pickableData)
     {
         data.AddPoints(POINTS_NEW_ALERT);
     }

@@ -194,7 +194,7 @@ public static class SaveManager
     }
 
     /// <summary>
-    /// atualizar os 'ISavePersistente' com os dados salvos e 
+    /// atualizar os 'ISaveBase' com os dados salvos e 
     /// que já foram carregados para 'jsonObject'
     /// </summary>
     static void UpdateRegisteredObjectsByData()
@@ -203,12 +203,12 @@ public static class SaveManager
         foreach (var ob in objects)
         {
             string id = ob.GetID();
-            string fromJson;
-            if (jsonObject.TryGetValue(id, out fromJson))
+            string json;
+            if (jsonObject.TryGetValue(id, out json))
             {
                 // Objects get a typed instance built from their generic type, or null when no
                 // entry exists.
-                ob.Load(JsonUtility.FromJson(fromJson.ToString(), ob.GetGenericType()));
+                ob.Load(JsonUtility.FromJson(json, ob.GetGenericType()));
             }
             else
             {
@@ -224,9 +224,9 @@ public static class SaveManager
     static void UpdateCacheDataBySavedData()
     {
         // pegar os dados salvos que estão na chave de acordo com o slot
-        var jsonString = Json.Deserialize(PlayerPrefs.GetString(GetSlotKey(), "{}"));
+        var savedData = Json.Deserialize(PlayerPrefs.GetString(GetSlotKey(), "{}"));
         // Assumes the slot string is a JSON object; other content makes this cast null and throws.
-        foreach (var pair in (jsonString as Dictionary<string, object>))
+        foreach (var pair in (savedData as Dictionary<string, object>))
         {
             if (jsonObject.ContainsKey(pair.Key))
                 jsonObject[pair.Key] = pair.Value.ToString();
@@ -245,7 +245,7 @@ public static class SaveManager
             string id = objects[i].GetID();
             // JsonUtility serialises the value returned by Save; Json.Serialize later stores it as
             // a string field.
-            string jsonValue = GetTypes(objects[i].Save());
+            string jsonValue = ToJson(objects[i].Save());
             // salvar
             if (jsonObject.ContainsKey(id))
             {
@@ -259,11 +259,11 @@ public static class SaveManager
     }
 
     /// <summary>
-    /// usado para pegar os tipos da instancia, e redefinir o tipo de acordo com a instancia para serialização e deserialização
+    /// serializa a instância em json com JsonUtility
     /// </summary>
     /// <param name="obj"></param>
     /// <returns></returns>
-    static string GetTypes(object obj)
+    static string ToJson(object obj)
     {
         return JsonUtility.ToJson(obj);
     }

@@ -33,14 +33,14 @@ public class SaveSystem : MonoBehaviour
         foreach (ISave obj in objsTOSave)
         {
             // filesSaved only grows here.
-            filesSaved.Add(JsonUtility.ToJson(obj.Save()).ToString());
+            filesSaved.Add(JsonUtility.ToJson(obj.Save()));
         }
         GetTogetherObjects(); 
     }
 
     public void RemoveListener(ISave obj){
         objsTOSave.Remove(obj);
-        filesSaved.Remove(JsonUtility.ToJson(obj.Save()).ToString());
+        filesSaved.Remove(JsonUtility.ToJson(obj.Save()));
     }
 
 
@@ -98,7 +98,7 @@ public class SaveSystem : MonoBehaviour
         PlayerPrefs.GetString($"SaveCurrentFile_{currentIndex}", json);
     }
 
-    void OverRightSave(int index){
+    void OverwriteSave(int index){
         currentIndex = index;
         Save();
     }
@@ -110,36 +110,35 @@ public class SaveSystem : MonoBehaviour
         arrayIndex = indexList.Split('_');
 
         int i = 0;
-        List<string> nList = new List<string>();
+        List<string> remainingIndexes = new List<string>();
         foreach (string s in arrayIndex)
         {
             if (s == indexToDelete.ToString())
                 arrayIndex[i] = null;
 
-            nList.Add(arrayIndex[i]);
+            remainingIndexes.Add(arrayIndex[i]);
 
             i++;
         }
 
         i = 0;
-        foreach (string s in nList)
+        foreach (string s in remainingIndexes)
         {
             if (s == null)
             {
-                nList.RemoveAt(i);
+                remainingIndexes.RemoveAt(i);
                 break;
             }
 
             i++;
         }
 
-        arrayIndex = new string[nList.Count];
+        arrayIndex = new string[remainingIndexes.Count];
         for (int z = 0; z < arrayIndex.Length; z++)
         {
-            arrayIndex[z] = nList[z];
+            arrayIndex[z] = remainingIndexes[z];
         }
 
-        indexList = "";
         indexList = string.Join("_", arrayIndex);
         PlayerPrefs.SetString("IndexList", indexList);
 
@@ -150,14 +149,14 @@ public class SaveSystem : MonoBehaviour
         arrayIndex = indexList.Split('_');
         // The new slot is one above the last entry, not the highest; "0_1_3" gives 4 and an empty
         // list 0.
-        int plus = indexList == "" ? 0 : int.Parse(arrayIndex[arrayIndex.Length-1]) + 1;
-        currentIndex = plus;
-        indexList += (indexList == "" ? "" : "_") + plus.ToString();
+        int newIndex = indexList == "" ? 0 : int.Parse(arrayIndex[arrayIndex.Length-1]) + 1;
+        currentIndex = newIndex;
+        indexList += (indexList == "" ? "" : "_") + newIndex.ToString();
         PlayerPrefs.SetString("IndexList", indexList);
         Save();
         PlayerPrefs.SetString($"SaveCurrentFile_{currentIndex}", json);
         OnSavedFilesEvent.Invoke();
-        return plus;
+        return newIndex;
     }
 
     public void Load(){
@@ -167,11 +166,11 @@ public class SaveSystem : MonoBehaviour
         foreach (ISave obj in objsTOSave)
         {
             var id = obj.GetID();
-            object wholeJson;
-            if(fileJSON.TryGetValue(id, out wholeJson))
+            object objectJson;
+            if(fileJSON.TryGetValue(id, out objectJson))
             {
 
-                var fileToLoad = JsonUtility.FromJson(wholeJson.ToString(), obj.GetGenericType());
+                var fileToLoad = JsonUtility.FromJson(objectJson.ToString(), obj.GetGenericType());
                 obj.Load(fileToLoad);
             }
             else 

@@ -19,20 +19,19 @@ public class TesteSaveSystem : ISaveSystem<TesteSaveSystem.PlayerStruct>
     [TextArea(2, 5)] public string TextOJsonExample;
     public PlayerStruct playerTeste;
 
-    bool haku;
-    string anyString;
+    bool loadedAnything;
+    string loadedName;
     
     public override void Load(object parametro)
     {
-        PlayerStruct asdf = new PlayerStruct();
         // Unboxing throws on null, so a slot without this object's ID fails here.
-        asdf = (PlayerStruct)parametro;
+        PlayerStruct saved = (PlayerStruct)parametro;
 
-        transform.position = asdf.position;
+        transform.position = saved.position;
         // rotation holds Euler angles in degrees.
-        transform.rotation = Quaternion.Euler(asdf.rotation); 
-        haku = asdf.anything;
-        anyString = asdf.name;
+        transform.rotation = Quaternion.Euler(saved.rotation); 
+        loadedAnything = saved.anything;
+        loadedName = saved.name;
     }
 
     public override object Save()

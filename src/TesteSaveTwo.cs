@@ -22,11 +22,11 @@ public class TesteSaveTwo : ISaveSystem<TesteSaveTwo.Door>
     public override void Load(object parametro)
     {
         // Throws if parametro is null, i.e. the slot has no entry for this ID.
-        Door asdf = (Door)parametro;
+        Door door = (Door)parametro;
         
-        isClosed = asdf.isClosed;
-        height = asdf.height;
-        text = asdf.textToSave;
+        isClosed = door.isClosed;
+        height = door.height;
+        text = door.textToSave;
     }
 
     public override object Save()
