@@ -25,7 +25,7 @@ public class AlertPickup : Pickable<Alert> {
     void CheckPlayerPhase() {
         // Alert pickups appear only from phase 2 on. A missing game-data reference skips the phase
         // gate; a missing data, the picked and the activated flags hide it.
-        bool activated = !data || !playerGameData || playerGameData.GetPhase() >= 2;
-        gameObject.SetActive(activated && data && !data.picked && data.activated);
+        bool phaseReached = !data || !playerGameData || playerGameData.GetPhase() >= 2;
+        gameObject.SetActive(phaseReached && data && !data.picked && data.activated);
     }
 }

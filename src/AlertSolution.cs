@@ -110,35 +110,35 @@ public static class AlertSolution {
         // array afterwards.
         Array.Sort(availableAlerts, (Alert a, Alert b) => b.points - a.points);
 
-        int correctMaxPointsQuantity = 0;
+        int picksOutsideTop = 0;
         int selectedAlertsLength = selectedAlerts.Length;
         for(int i = 0; i < selectedAlertsLength; i++) {
             // Counts picks that fall outside the top N by points, where N is the number selected.
             // All top picks give 35 and none give 0. An empty selection divides 0 by 0, and the
             // NaN makes the final roll fail.
             if(availableAlerts.IndexOfByAlertID(selectedAlerts[i].id) >= selectedAlertsLength) {
-                correctMaxPointsQuantity++;
+                picksOutsideTop++;
             }
         }
 
-        return Mathf.Lerp(min, max, (1f - (float) correctMaxPointsQuantity / (float) selectedAlertsLength));
+        return Mathf.Lerp(min, max, (1f - (float) picksOutsideTop / (float) selectedAlertsLength));
     }
 
     static float GetRateByQuality(Alert[] selectedAlerts, Product[] selectedProducts, int min, int max) {
-        int tipeQuality = 0;
+        int bestQuality = 0;
         int playerQuality = 0;
         for(int i = 0, length = selectedProducts.Length; i < length; i++) {
             int maxOptionQuality = 0;
             foreach(var product in selectedAlerts[i].products)
                 maxOptionQuality = Mathf.Max(maxOptionQuality, product.quality + product.reputation + (product.nf ? 1 : 0));
 
-            tipeQuality += maxOptionQuality;
+            bestQuality += maxOptionQuality;
             playerQuality += selectedProducts[i].quality + selectedProducts[i].reputation + (selectedProducts[i].nf ? 1 : 0);
         }
 
         // The ratio of the player's score to the best possible score maps to 0..max. Example: 4 of
         // 8 gives 12.5 when max is 25.
-        return Mathf.Lerp(min, max, (float) playerQuality / (float) tipeQuality);
+        return Mathf.Lerp(min, max, (float) playerQuality / (float) bestQuality);
     }
 
     static float GetDecreaseRateByMoney(Product[] selectedProducts, int availableMoney, int max) {

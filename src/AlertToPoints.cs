@@ -42,18 +42,18 @@ public static class AlertToPoints {
     }
 
         static float GetDecreasePercentByQuality(Alert[] selectedAlerts, Product[] selectedProducts, int min, int max) {
-        int tipeQuality = 0;
+        int bestQuality = 0;
         int playerQuality = 0;
         for(int i = 0, length = selectedProducts.Length; i < length; i++) {
             int maxOptionQuality = 0;
             foreach(var product in selectedAlerts[i].products)
                 maxOptionQuality = Mathf.Max(maxOptionQuality, product.quality + product.reputation + (product.nf ? 1 : 0));
 
-            tipeQuality += maxOptionQuality;
+            bestQuality += maxOptionQuality;
             playerQuality += selectedProducts[i].quality + selectedProducts[i].reputation + (selectedProducts[i].nf ? 1 : 0);
         }
 
         // With no products this is 0/0, and the NaN result floors to an undefined int.
-        return Mathf.Lerp(min, max, (float) playerQuality / (float) tipeQuality);
+        return Mathf.Lerp(min, max, (float) playerQuality / (float) bestQuality);
     }
 }

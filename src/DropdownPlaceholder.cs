@@ -38,9 +38,9 @@ public class DropdownPlaceholder : MonoBehaviour
         dropdown.onValueChanged.RemoveListener(OnValueChanged);
     }
 
-    private void OnValueChanged(int arg0)
+    private void OnValueChanged(int value)
     {
-        SetupPlaceholder(arg0 < 0);
+        SetupPlaceholder(value < 0);
     }
 
     private void SetupPlaceholder(bool activePlaceholder)

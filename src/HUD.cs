@@ -23,7 +23,7 @@ public class HUD : MonoBehaviour
     {
         
     }
-    void ChanceNameScene(Scene current, Scene next)
+    void ChangeSceneName(Scene current, Scene next)
     {
         SceneName.text = next.name;
     }
@@ -44,7 +44,7 @@ public class HUD : MonoBehaviour
         DontDestroyOnLoad(this);
 
 
-        SceneManager.activeSceneChanged += ChanceNameScene;
+        SceneManager.activeSceneChanged += ChangeSceneName;
     }
 
     public void OpenIventary2()

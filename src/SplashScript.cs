@@ -23,9 +23,9 @@ public class SplashScript : MonoBehaviour
         for (int i = 0; i < objts.Length; i++)
         {
             yield return new WaitForSeconds(1f);
-            StartCoroutine(WaitForSecondsUnscale(1f, objts[i], 1f));
+            StartCoroutine(FadeUnscaled(1f, objts[i], 1f));
             yield return new WaitForSeconds(2f);
-            StartCoroutine(WaitForSecondsUnscale(1f, objts[i], 0f));
+            StartCoroutine(FadeUnscaled(1f, objts[i], 0f));
         }
 
         onComplete.Invoke();
@@ -34,19 +34,19 @@ public class SplashScript : MonoBehaviour
     }
 
 
-    private IEnumerator WaitForSecondsUnscale(float duration, CanvasGroup cGroup, float toDo)
+    private IEnumerator FadeUnscaled(float duration, CanvasGroup cGroup, float targetAlpha)
     {
         // Fades run on unscaled time, so they ignore Time.timeScale.
         float initTime = Time.unscaledTime;
         // Fades start from the current alpha, so any starting value still reaches the target.
-        float init = cGroup.alpha;
+        float startAlpha = cGroup.alpha;
         while (true)
         {
             float t = (Time.unscaledTime - initTime) / duration;
-            cGroup.alpha = Mathf.Lerp(init, toDo, t);
+            cGroup.alpha = Mathf.Lerp(startAlpha, targetAlpha, t);
             if (t >= 1)
             {
-                cGroup.alpha = toDo;
+                cGroup.alpha = targetAlpha;
                 break;
             }
             yield return null;

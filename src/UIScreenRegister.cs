@@ -186,13 +186,13 @@ public class UIScreenRegister : MonoBehaviour
     /// <summary>
     /// A negative index means nothing is selected, which happens when typing resets the list.
     /// </summary>
-    private void OnSelectUser(int arg0)
+    private void OnSelectUser(int index)
     {
-        if (arg0 < 0) return;
+        if (index < 0) return;
 
         // userSelectPlayerIndex maps list positions to player indices, because players with
         // repeated names are left out of the list.
-        int playerIndex = userSelectPlayerIndex[arg0];
+        int playerIndex = userSelectPlayerIndex[index];
         Player player = PlayerManager.GetPlayers()[playerIndex];
         FillByPlayer(player);
     }
@@ -277,7 +277,7 @@ public class UIScreenRegister : MonoBehaviour
     }
 
     /// <summary>
-    /// IsValidEmail and IsValidCpf return true when the value fails (they return the "show error"
+    /// IsInvalidEmail and IsInvalidCpf return true when the value fails (they return the "show error"
     /// state), so the negations here mean "passes". cpfCheck is true only when both the e-mail and
     /// the CPF pass, and the result also requires a name, a gender, a position if its toggle is on,
     /// and a school if its toggle is on.
@@ -287,7 +287,7 @@ public class UIScreenRegister : MonoBehaviour
         bool emailCheck = true, cpfCheck = true;
         if (!string.IsNullOrEmpty(emailField.text))
         {
-            if (!IsValidEmail(emailField.text))
+            if (!IsInvalidEmail(emailField.text))
             {
                 emailCheck = true;
             }
@@ -303,7 +303,7 @@ public class UIScreenRegister : MonoBehaviour
 
         if (!string.IsNullOrEmpty(cpfField.text))
         {
-            if (!IsValidCpf(cpfField.text) && emailCheck)
+            if (!IsInvalidCpf(cpfField.text) && emailCheck)
             {
                 cpfCheck = true;
             }
@@ -336,7 +336,7 @@ public class UIScreenRegister : MonoBehaviour
     /// Returns true when the address does not match the pattern, and shows msgEmailLabel in that
     /// case.
     /// </summary>
-    bool IsValidEmail(string email)
+    bool IsInvalidEmail(string email)
     {
         string expression = "[\\w-.]+@\\w+[.][\\w.]+";
         if (Regex.IsMatch(email, expression))
@@ -353,7 +353,7 @@ public class UIScreenRegister : MonoBehaviour
     /// Checks the two CPF check digits and returns true when the CPF fails, showing msgCpfLabel.
     /// Only exactly 11 digits are accepted, and all zeros is refused.
     /// </summary>
-    bool IsValidCpf(string strCPF)
+    bool IsInvalidCpf(string strCPF)
     {
         int i;
         int soma = 0;
@@ -415,17 +415,17 @@ public class UIScreenRegister : MonoBehaviour
     /// <summary>
     /// Shows or hides the message and returns the same flag, so callers read true as "show error".
     /// </summary>
-    bool MsgValidate(GameObject txt, bool state)
+    bool MsgValidate(GameObject message, bool state)
     {
 
         if (state)
         {
-            txt.SetActive(true);
+            message.SetActive(true);
             return true;
         }
         else
         {
-            txt.SetActive(false);
+            message.SetActive(false);
             return false;
         }
 
