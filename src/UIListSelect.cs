@@ -113,17 +113,17 @@ public class UIListSelect : MonoBehaviour
             items[i].colors = tintCol;
         }
 
-        float sizeCollection = (template.transform as RectTransform).sizeDelta.y;
+        float itemSize = (template.transform as RectTransform).sizeDelta.y;
         // Rows that lie beyond the four visible ones. For example, 10 options with 30-unit rows
         // give 180, so one row is 30/180 = 1/6 of the scroll range.
-        float scrollHeight = sizeCollection * (options.Length - 4);
+        float scrollHeight = itemSize * (options.Length - maxItemsInView);
         if (scrollHeight <= 0f)
         {
             scrollRect.verticalNormalizedPosition = 1f;
             return;
         }
-        float scrollExtentNormalized = sizeCollection / scrollHeight;
-        float indexTopView = (1 - scrollRect.verticalNormalizedPosition) * scrollHeight / sizeCollection;
+        float scrollExtentNormalized = itemSize / scrollHeight;
+        float indexTopView = (1 - scrollRect.verticalNormalizedPosition) * scrollHeight / itemSize;
         float indexJumping = indexTopView;
 
         if (index < indexTopView) indexJumping = index;

@@ -34,8 +34,8 @@ public class UILoadingScene : MonoBehaviour
         }
 
         // Moving back from the first room wraps to the last.
-        int cacheValue = currentIndex > 0 ? currentIndex - 1 : map.scenes.Length - 1;
-        LoadScene(map.scenes[cacheValue].sceneName);
+        int previousIndex = currentIndex > 0 ? currentIndex - 1 : map.scenes.Length - 1;
+        LoadScene(map.scenes[previousIndex].sceneName);
     }
 
     public void LoadNextRoom()
@@ -48,8 +48,8 @@ public class UILoadingScene : MonoBehaviour
         }
 
         // Moving forward from the last room wraps to the first.
-        int cacheValue = currentIndex < map.scenes.Length - 1 ? currentIndex + 1 : 0;
-        LoadScene(map.scenes[cacheValue].sceneName);
+        int nextIndex = currentIndex < map.scenes.Length - 1 ? currentIndex + 1 : 0;
+        LoadScene(map.scenes[nextIndex].sceneName);
     }
 
     public void LoadScene(string sceneName)
@@ -107,8 +107,7 @@ public class UILoadingScene : MonoBehaviour
         // The scene loads only after the screen is fully covered.
         yield return tween.WaitForCompletion();
 
-        var async = SceneManager.LoadSceneAsync(sceneName);
-        yield return async;
+        yield return SceneManager.LoadSceneAsync(sceneName);
 
         preloader.Hide();
 

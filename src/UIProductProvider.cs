@@ -9,8 +9,7 @@ using UnityEngine.Events;
 public class UIProductProvider : MonoBehaviour
 {
     /// <summary>
-    /// Indexed by the integer value of product.quality, so the enum must map its three levels to
-    /// 1..3; index 0 is never meant to be shown.
+    /// Indexed by product.quality (1..3); index 0 is never meant to be shown.
     /// </summary>
     private readonly string[] quality = new string[] { "", "RUIM", "MÉDIA", "ÓTIMA" };
     private readonly Color markColor = new Color32(231, 170, 40, 255);
@@ -45,7 +44,7 @@ public class UIProductProvider : MonoBehaviour
         this.product.onState.AddListener(OnProductState);
 
         moneyLabel.text = product.price.ToMoney();
-        qualityLabel.text = quality[(int)product.quality];
+        qualityLabel.text = quality[product.quality];
         reputationLabel.text = product.reputation == 0 ? "MÁ" : "BOA";
         noteLabel.text = product.nf ? "SIM" : "NÃO";
         // Runs after the labels are filled so the body is toggled with current data.

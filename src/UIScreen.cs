@@ -277,11 +277,6 @@ public class UIScreen : MonoBehaviour
 
         if (nextScreens.Count > 0)
         {
-            string tests = "";
-            for (int i = 0; i < nextScreens.Count; i++)
-            {
-                tests += nextScreens[i].name + ", ";
-            }
             // Shows the oldest waiting screen; its own hide later triggers the next one.
             nextScreens[0].Show();
             nextScreens.RemoveAt(0);

@@ -206,12 +206,12 @@ public class UIScreenDialogue : UIScreen
 
     private IEnumerator HideFillAndShow(DialogueSentenceData sentence, string[] answers, int step, int steps)
     {
-        yield return StartCoroutine(BallonHideCoroutine());
+        yield return StartCoroutine(BalloonHideCoroutine());
 
         Fill(sentence, answers, step, steps);
         yield return StartCoroutine("UpdateLayout");
 
-        yield return StartCoroutine(BallonShowCoroutine());
+        yield return StartCoroutine(BalloonShowCoroutine());
     }
 
 
@@ -224,17 +224,17 @@ public class UIScreenDialogue : UIScreen
         yield return null;
         yield return null;
 
-        var targetSize = bodyGroup.GetComponent<RectTransform>().rect.height + 90;
+        var targetY = bodyGroup.GetComponent<RectTransform>().rect.height + 90;
 
         modalTrans.DOKill();
-        modalTrans.DOAnchorPosY(targetSize, 0.3f).SetUpdate(true);
+        modalTrans.DOAnchorPosY(targetY, 0.3f).SetUpdate(true);
 
         float time = Time.unscaledTime;
         while (Time.unscaledTime - time < 0.3f)
             yield return null;
     }
 
-    private IEnumerator BallonHideCoroutine()
+    private IEnumerator BalloonHideCoroutine()
     {
         const float duration = 0.2f;
 
@@ -257,7 +257,7 @@ public class UIScreenDialogue : UIScreen
         if (!bgroup)
             bgroup = btrans.gameObject.AddComponent<CanvasGroup>();
 
-        bgroup.DOFade(0, 0.2f).SetUpdate(true);
+        bgroup.DOFade(0, duration).SetUpdate(true);
 
         float time = Time.unscaledTime;
         while (Time.unscaledTime - time < duration)
@@ -266,7 +266,7 @@ public class UIScreenDialogue : UIScreen
         bodyGroup.GetComponent<LayoutGroup>().enabled = true;
     }
 
-    private IEnumerator BallonShowCoroutine()
+    private IEnumerator BalloonShowCoroutine()
     {
         const float duration = 0.2f;
 
@@ -294,7 +294,7 @@ public class UIScreenDialogue : UIScreen
         if (!bgroup)
             bgroup = btrans.gameObject.AddComponent<CanvasGroup>();
 
-        bgroup.DOFade(1, 0.2f).SetUpdate(true);
+        bgroup.DOFade(1, duration).SetUpdate(true);
 
         bodyGroup.GetComponent<LayoutGroup>().enabled = true;
     }

@@ -67,21 +67,22 @@ public class UIScreenMap : UIScreen
         int widthOffset = 282;
         int heightOffset = 72;
         int depthOffset = 142;
-        int lineWith = 3;
+        int itemsPerLine = 3;
         for (int i = 0; i < items.Count; i++)
         {
-            int x = Mathf.FloorToInt(i % lineWith);
-            int y = -Mathf.FloorToInt(i / (float)lineWith);
+            int x = i % itemsPerLine;
+            int y = -Mathf.FloorToInt(i / (float)itemsPerLine);
             // y is zero or negative, so y%2 is 0 or -1 and odd rows shift right by 142. Example:
             // i=4 gives x=1, y=-1, position (424, -72).
             float offset = y%2 * depthOffset;
             items[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(widthOffset * x - offset, heightOffset * y);
         }
         int lineCount = 4;
-        // Example: lblX = -(846 + 28.2) / 2 = -437.1, lblY = (288 + 72 + 64.8) / 2 = 212.4.
-        float lblX = -(widthOffset * lineWith + widthOffset * 0.10f) / 2;
-        float lblY = (heightOffset * lineCount + heightOffset + heightOffset * 0.90f) / 2;
-        (itemTemplate.transform.parent as RectTransform).anchoredPosition = new Vector2(lblX, lblY);
+        // Example: containerX = -(846 + 28.2) / 2 = -437.1,
+        // containerY = (288 + 72 + 64.8) / 2 = 212.4.
+        float containerX = -(widthOffset * itemsPerLine + widthOffset * 0.10f) / 2;
+        float containerY = (heightOffset * lineCount + heightOffset + heightOffset * 0.90f) / 2;
+        (itemTemplate.transform.parent as RectTransform).anchoredPosition = new Vector2(containerX, containerY);
     }
     #endregion
 

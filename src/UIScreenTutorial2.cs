@@ -31,7 +31,7 @@ public class UIScreenTutorial2 : UIScreenTutorial {
 
     public void OnClickNextButton()
     {
-        buttonFeedback.gameObject.SetActive(false);
+        buttonFeedback.SetActive(false);
 
         loadFake.LoadNextRoom();
 
