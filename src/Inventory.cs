@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// L PickableDB
-/// D Pickable
+/// D PickableData
 /// V Item Behaviour
 /// </summary>
 public abstract class Inventory<L, D, V> : ScriptableObject where L: PickableDB<D> where D: PickableData where V: Pickable<D> {

@@ -5,7 +5,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Same job list, driven by a coroutine on a hidden GameObject that is created on demand.
+/// The same job list as EditorUpdateManager, driven by a coroutine on a GameObject created on
+/// demand.
 /// </summary>
 public static class RuntimeUpdateManager
 {

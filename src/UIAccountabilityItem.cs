@@ -97,19 +97,19 @@ public class UIAccountabilityItem : MonoBehaviour, IBeginDragHandler, IDragHandl
     }
     
     /// <summary>
-    /// Mirrors the scaler's width/height blend: at reference 1920x1080, screen 960x540 and match
-    /// 0.5, the factor is 0.5, so a 10px delta moves 20 units.
+    /// Blends the width and height ratios linearly by the scaler's match: at reference 1920x1080,
+    /// screen 960x540 and match 0.5, the factor is 0.5, so a 10px delta moves 20 units.
     /// </summary>
     Vector2 UnscaleEventDelta (Vector2 vec) {
-        Vector2 p = _canvasScaler.referenceResolution;
-        Vector2 i = new Vector2(Screen.width, Screen.height);
+        Vector2 referenceResolution = _canvasScaler.referenceResolution;
+        Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 
-        float logW = i.x / p.x;
-        float logH = i.y / p.y;
+        float widthScale = screenSize.x / referenceResolution.x;
+        float heightScale = screenSize.y / referenceResolution.y;
 
-        float lerp = Mathf.Lerp(logW, logH, _canvasScaler.matchWidthOrHeight);
+        float scaleFactor = Mathf.Lerp(widthScale, heightScale, _canvasScaler.matchWidthOrHeight);
 
-        return vec / lerp;
+        return vec / scaleFactor;
     }
 
     /// <summary>

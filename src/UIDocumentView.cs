@@ -19,10 +19,10 @@ public class UIDocumentView : MonoBehaviour
         {
             // Only slots that have both a button and an entry count; an empty set counts as
             // complete.
-            int i = Mathf.Min(assigns.Length, assignButton.Length);
-            for (int j=0; j<i; j++)
+            int count = Mathf.Min(assigns.Length, assignButton.Length);
+            for (int i = 0; i < count; i++)
             {
-                if (assigns[j] < 0) return false;
+                if (assigns[i] < 0) return false;
             }
             return true;
         }
@@ -35,24 +35,24 @@ public class UIDocumentView : MonoBehaviour
     {
         this.assigns = assigns;
 
-        int i = Mathf.Min(assigns.Length, assignButton.Length);
-        for (int j = 0; j < i; j++)
+        int count = Mathf.Min(assigns.Length, assignButton.Length);
+        for (int i = 0; i < count; i++)
         {
-            Assign(j, this.assigns[j]);
+            Assign(i, this.assigns[i]);
         }
     }
 
     public void Assign(int i)
     {
         // Tries up to 10 times for an index not already used; after that a duplicate may be kept.
-        int a = UnityEngine.Random.Range(0, assignDB.assigns.Length);
+        int assignIndex = UnityEngine.Random.Range(0, assignDB.assigns.Length);
         int retries = 10;
-        while(assigns != null && Array.IndexOf(assigns, a) != -1 && retries-- > 0)
+        while(assigns != null && Array.IndexOf(assigns, assignIndex) != -1 && retries-- > 0)
         {
-            a = UnityEngine.Random.Range(0, assignDB.assigns.Length);
+            assignIndex = UnityEngine.Random.Range(0, assignDB.assigns.Length);
         }
 
-        Assign(i, a);
+        Assign(i, assignIndex);
     }
 
     /// <summary>

@@ -41,15 +41,15 @@ public class UIDraggingRequest : MonoBehaviour
 
     public void OnDrag()
     {
-        Vector2 pos = leftGradient.anchoredPosition;
+        Vector2 leftPos = leftGradient.anchoredPosition;
         // Gradients follow the pointer at half speed; the left one stays between 0 and its width.
-        pos.x = Mathf.Clamp(pos.x + dragData.delta.x * 0.5f, 0, leftGradient.rect.width);
-        leftGradient.anchoredPosition = pos;
+        leftPos.x = Mathf.Clamp(leftPos.x + dragData.delta.x * 0.5f, 0, leftGradient.rect.width);
+        leftGradient.anchoredPosition = leftPos;
 
-        Vector2 pos2 = rightGradient.anchoredPosition;
+        Vector2 rightPos = rightGradient.anchoredPosition;
         // The right one moves the same way but stays between minus its width and 0.
-        pos2.x = Mathf.Clamp(pos2.x + dragData.delta.x * 0.5f, -rightGradient.rect.width, 0);
-        rightGradient.anchoredPosition = pos2;
+        rightPos.x = Mathf.Clamp(rightPos.x + dragData.delta.x * 0.5f, -rightGradient.rect.width, 0);
+        rightGradient.anchoredPosition = rightPos;
     }
 
     public void OnEndDrag()
@@ -66,7 +66,7 @@ public class UIDraggingRequest : MonoBehaviour
         }
 
         // Gradients always ease back to rest after a drag, whether or not a request fired.
-        Roolback();
+        Rollback();
     }
 
     void Update()
@@ -131,7 +131,7 @@ public class UIDraggingRequest : MonoBehaviour
         }
     }
 
-    private void Roolback()
+    private void Rollback()
     {
         rightGradient.DOAnchorPos(Vector2.zero, 0.5f);
         leftGradient.DOAnchorPos(Vector2.zero, 0.5f);

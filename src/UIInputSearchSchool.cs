@@ -160,14 +160,14 @@ public class UIInputSearchSchool : MonoBehaviour
     {
         if (blocker) return;
 
-        Canvas cv = gameObject.GetComponentInParent<Canvas>();
+        Canvas parentCanvas = gameObject.GetComponentInParent<Canvas>();
 
         blocker = new GameObject("Blocker", new Type[] { typeof(Canvas), typeof(GraphicRaycaster) });
-        blocker.transform.SetParent(cv.transform);
+        blocker.transform.SetParent(parentCanvas.transform);
         blocker.AddComponent<Image>().color = Color.clear;
-        Canvas fc = blocker.GetComponent<Canvas>();
-        fc.overrideSorting = true;
-        fc.sortingOrder = 29999;
+        Canvas blockerCanvas = blocker.GetComponent<Canvas>();
+        blockerCanvas.overrideSorting = true;
+        blockerCanvas.sortingOrder = 29999;
 
         RectTransform rect = blocker.GetComponent<RectTransform>();
         rect.anchorMax = new Vector2(1, 1);
@@ -177,9 +177,9 @@ public class UIInputSearchSchool : MonoBehaviour
 
         if (!gameObject.GetComponent<Canvas>())
         {
-            Canvas c = gameObject.AddComponent<Canvas>();
-            c.overrideSorting = true;
-            c.sortingOrder = 30000;
+            Canvas ownCanvas = gameObject.AddComponent<Canvas>();
+            ownCanvas.overrideSorting = true;
+            ownCanvas.sortingOrder = 30000;
             gameObject.AddComponent<GraphicRaycaster>();
         }
     }
@@ -224,7 +224,7 @@ public class UIInputSearchSchool : MonoBehaviour
         onChange.Invoke(inputField.text);
     }
 
-    void FillByShools(SchoolStruct[] schools)
+    void FillBySchools(SchoolStruct[] schools)
     {
         this.schools = schools;
 
@@ -270,7 +270,7 @@ public class UIInputSearchSchool : MonoBehaviour
             else
             {
                 SchoolStruct[] schools = x.downloadHandler.text.JsonToArray<SchoolStruct>();
-                FillByShools(schools);
+                FillBySchools(schools);
             }
         });
     }

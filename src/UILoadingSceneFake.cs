@@ -38,14 +38,14 @@ public class UILoadingSceneFake : MonoBehaviour
     public void LoadPrevRoom()
     {
         // Indices wrap at both ends, as in the real loader.
-        int cacheValue = currentScene > 0 ? currentScene - 1 : scenes.Length - 1;
-        LoadScene(cacheValue);
+        int previousIndex = currentScene > 0 ? currentScene - 1 : scenes.Length - 1;
+        LoadScene(previousIndex);
     }
 
     public void LoadNextRoom()
     {
-        int cacheValue = currentScene < scenes.Length - 1 ? currentScene + 1 : 0;
-        LoadScene(cacheValue);
+        int nextIndex = currentScene < scenes.Length - 1 ? currentScene + 1 : 0;
+        LoadScene(nextIndex);
     }
 
     public void LoadScene(int index)

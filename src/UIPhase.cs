@@ -130,16 +130,16 @@ public class UIPhase : MonoBehaviour
                 phasesProgress[3] = Mathf.Max(0.05f, total == 0 ? 0 : qtd / (float)total);
                 goto case 3;
             case 3:
-                int qtdApprovidAlerts = 0;
+                int qtdApprovedAlerts = 0;
                 int qtdSolvedAlerts = 0;
                 for (int i = 0; i < alertDB.Length; i++)
                 {
-                    if (alertDB.pickables[i].isApproved) qtdApprovidAlerts++;
+                    if (alertDB.pickables[i].isApproved) qtdApprovedAlerts++;
                     if (alertDB.pickables[i].solved) qtdSolvedAlerts++;
                 }
 
                 // As in phase 4, no approved alert gives 0.05.
-                phasesProgress[2] = Mathf.Max(0.05f, qtdApprovidAlerts == 0 ? 0 : qtdSolvedAlerts / (float)qtdApprovidAlerts);
+                phasesProgress[2] = Mathf.Max(0.05f, qtdApprovedAlerts == 0 ? 0 : qtdSolvedAlerts / (float)qtdApprovedAlerts);
 
                 goto case 2;
             case 2:

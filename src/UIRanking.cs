@@ -68,17 +68,17 @@ public class UIRanking : MonoBehaviour
         playersButton.image.sprite = tabSelectedSprite;
         schoolsButton.image.sprite = tabNormalSprite;
 
-        RectTransform selfRect = playersButton.transform as RectTransform;
-        Vector2 newSize = selfRect.sizeDelta;
+        RectTransform playersRect = playersButton.transform as RectTransform;
+        Vector2 newSize = playersRect.sizeDelta;
         newSize.y = 56;
-        selfRect.sizeDelta = newSize;
-        selfRect.SetAsLastSibling();
+        playersRect.sizeDelta = newSize;
+        playersRect.SetAsLastSibling();
 
-        RectTransform otherRect = schoolsButton.transform as RectTransform;
-        newSize = otherRect.sizeDelta;
+        RectTransform schoolsRect = schoolsButton.transform as RectTransform;
+        newSize = schoolsRect.sizeDelta;
         newSize.y = 53;
-        otherRect.sizeDelta = newSize;
-        otherRect.SetAsFirstSibling();
+        schoolsRect.sizeDelta = newSize;
+        schoolsRect.SetAsFirstSibling();
 
         headerNameField.text = "NOME DO JOGADOR";
         headerStepsField.text = "JOGADAS";
@@ -94,17 +94,17 @@ public class UIRanking : MonoBehaviour
         playersButton.image.sprite = tabNormalSprite;
         schoolsButton.image.sprite = tabSelectedSprite;
 
-        RectTransform selfRect = playersButton.transform as RectTransform;
-        Vector2 newSize = selfRect.sizeDelta;
+        RectTransform playersRect = playersButton.transform as RectTransform;
+        Vector2 newSize = playersRect.sizeDelta;
         newSize.y = 53;
-        selfRect.sizeDelta = newSize;
-        selfRect.SetAsFirstSibling();
+        playersRect.sizeDelta = newSize;
+        playersRect.SetAsFirstSibling();
 
-        RectTransform otherRect = schoolsButton.transform as RectTransform;
-        newSize = otherRect.sizeDelta;
+        RectTransform schoolsRect = schoolsButton.transform as RectTransform;
+        newSize = schoolsRect.sizeDelta;
         newSize.y = 56;
-        otherRect.sizeDelta = newSize;
-        otherRect.SetAsLastSibling();
+        schoolsRect.sizeDelta = newSize;
+        schoolsRect.SetAsLastSibling();
 
         headerNameField.text = "NOME DA ESCOLA";
         headerStepsField.text = "JOGADORES";

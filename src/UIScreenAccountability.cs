@@ -97,14 +97,14 @@ public class UIScreenAccountability : UIScreen {
         // and those in the selected slot declared.
         base.AnimateHide(done);
 
-        UIAccountabilityItem[] availableSlots = slotDocumentsAvailable.GetComponentsInChildren<UIAccountabilityItem>();
-        UIAccountabilityItem[] selectedSlots = slotDocumentsSelected.GetComponentsInChildren<UIAccountabilityItem>();
+        UIAccountabilityItem[] availableItems = slotDocumentsAvailable.GetComponentsInChildren<UIAccountabilityItem>();
+        UIAccountabilityItem[] selectedItems = slotDocumentsSelected.GetComponentsInChildren<UIAccountabilityItem>();
 
-        foreach (var itemSlot in availableSlots)
-            { itemSlot.GetValue().Undeclare(); }
+        foreach (var item in availableItems)
+            { item.GetValue().Undeclare(); }
 
-        foreach (var itemSlot in selectedSlots)
-            { itemSlot.GetValue().Declare(); }
+        foreach (var item in selectedItems)
+            { item.GetValue().Declare(); }
     }
 
     private void Start()
@@ -127,8 +127,8 @@ public class UIScreenAccountability : UIScreen {
 
     private void OnChangeSlotHandler()
     {
-        UIAccountabilityItem[] selectedSlots = slotDocumentsSelected.GetComponentsInChildren<UIAccountabilityItem>();
+        UIAccountabilityItem[] selectedItems = slotDocumentsSelected.GetComponentsInChildren<UIAccountabilityItem>();
         // At least one selected document is required to submit.
-        submitButton.interactable = selectedSlots.Length > 0;
+        submitButton.interactable = selectedItems.Length > 0;
     }
 }

@@ -115,7 +115,7 @@ public class UIScreenAlert : UIScreen {
 
     IEnumerator CoroutineSetupByPickableData(PickableData pickableData)
     {
-        // Short real-time delay before filling and showing the screen.
+        // Short delay before filling and showing the screen.
         yield return new WaitForSeconds(0.2f);
 
         SetupByPickableData(pickableData);

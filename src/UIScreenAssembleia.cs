@@ -60,14 +60,14 @@ public class UIScreenAssembleia : UIScreen {
             return;
         }
 
-        UIScreenCollectDocument collectDocumnetScreen = UIScreen.InvokeScreen<UIScreenCollectDocument>();
+        UIScreenCollectDocument collectDocumentScreen = UIScreen.InvokeScreen<UIScreenCollectDocument>();
 
-        if (collectDocumnetScreen)
+        if (collectDocumentScreen)
         {
-            collectDocumnetScreen.SetValue(finishDocument);
+            collectDocumentScreen.SetValue(finishDocument);
             // After the approval document is collected, the player goes back to the previous
             // scene.
-            collectDocumnetScreen.onComplete.AddListener(RollBack);
+            collectDocumentScreen.onComplete.AddListener(RollBack);
         }
     }
 

@@ -103,11 +103,11 @@ public class UIScreenFinish : UIScreen
 
         ranking.Unfocus();
 
-        yield return Put(url, bodyJsonString, (x) =>
+        yield return Put(url, bodyJsonString, (request) =>
         {
-            if (x.isNetworkError || x.isHttpError)
+            if (request.isNetworkError || request.isHttpError)
             {
-                Debug.Log(x.error);
+                Debug.Log(request.error);
                 SetPlayerCellLine(10, 
                         player.name, 
                         1, 
@@ -115,7 +115,7 @@ public class UIScreenFinish : UIScreen
             }
             else
             {
-                Response res = JsonUtility.FromJson<Response>(x.downloadHandler.text);
+                Response res = JsonUtility.FromJson<Response>(request.downloadHandler.text);
                 SetPlayerCellLine(res.posicao, 
                         player.name, 
                         res.numScores, 

@@ -39,17 +39,17 @@ public class UIScreenInventory : UIScreen
 
         // The selected tab is taller (56 against 53) and moved to last sibling so it draws on top
         // of the other tab.
-        RectTransform transform = planningButton.transform as RectTransform;
-        Vector2 sizeDelta = transform.sizeDelta;
+        RectTransform tabRect = planningButton.transform as RectTransform;
+        Vector2 sizeDelta = tabRect.sizeDelta;
         sizeDelta.y = 56;
-        transform.sizeDelta = sizeDelta;
-        transform.SetAsLastSibling();
+        tabRect.sizeDelta = sizeDelta;
+        tabRect.SetAsLastSibling();
 
-        transform = executionButton.transform as RectTransform;
-        sizeDelta = transform.sizeDelta;
+        tabRect = executionButton.transform as RectTransform;
+        sizeDelta = tabRect.sizeDelta;
         sizeDelta.y = 53;
-        transform.sizeDelta = sizeDelta;
-        transform.SetAsFirstSibling();
+        tabRect.sizeDelta = sizeDelta;
+        tabRect.SetAsFirstSibling();
 
         // Must run after currentTab has been assigned, since SetupData fills that tab.
         SetupData();
@@ -70,17 +70,17 @@ public class UIScreenInventory : UIScreen
         planningButton.image.sprite = tabNormalSprite;
         executionButton.image.sprite = tabSelectedSprite;
 
-        RectTransform transform = planningButton.transform as RectTransform;
-        Vector2 sizeDelta = transform.sizeDelta;
+        RectTransform tabRect = planningButton.transform as RectTransform;
+        Vector2 sizeDelta = tabRect.sizeDelta;
         sizeDelta.y = 53;
-        transform.sizeDelta = sizeDelta;
-        transform.SetAsFirstSibling();
+        tabRect.sizeDelta = sizeDelta;
+        tabRect.SetAsFirstSibling();
 
-        transform = executionButton.transform as RectTransform;
-        sizeDelta = transform.sizeDelta;
+        tabRect = executionButton.transform as RectTransform;
+        sizeDelta = tabRect.sizeDelta;
         sizeDelta.y = 56;
-        transform.sizeDelta = sizeDelta;
-        transform.SetAsLastSibling();
+        tabRect.sizeDelta = sizeDelta;
+        tabRect.SetAsLastSibling();
 
         SetupData();
     }

@@ -87,11 +87,11 @@ public class UIScreenPhase : UIScreen
         playerGameData.onPhaseChange.AddListener(OnPhaseChanged);
         if (playerGameData.GetPhase() == 0)
             playerGameData.SetPhase(1);
-        else if (playerGameData.GetPhase() == 2 && AlertHasApprovation())
+        else if (playerGameData.GetPhase() == 2 && HasApprovedAlert())
             playerGameData.SetPhase(3);
     }
 
-    private bool AlertHasApprovation()
+    private bool HasApprovedAlert()
     {
         for (int i = 0; i < alertDB.Length; i++)
             if (alertDB.pickables[i].isApproved)

@@ -16,7 +16,7 @@ public class UIScreenTipsDetails : UIScreen
     /// <summary>
     /// Builds the list of picked tips and finds where the requested id falls in it.
     /// </summary>
-    public void SetValue(int letterId)
+    public void SetValue(int tipId)
     {
         idsCol.Clear();
         int index = 0;
@@ -24,25 +24,25 @@ public class UIScreenTipsDetails : UIScreen
         {
             // Index is taken before the add, so it equals the position the id gets if it was
             // picked.
-            if (i == letterId)
+            if (i == tipId)
                 index = idsCol.Count;
 
             if (tipDBs.pickables[i].picked)
                 idsCol.Add(i);
         }
 
-        ShowLetter(index);
+        ShowTip(index);
     }
 
-    private void ShowLetter(int index)
+    private void ShowTip(int index)
     {
         currentIndex = index;
         // Fails when no tip has been picked, since the list is then empty.
-        var letter = tipDBs.pickables[idsCol[index]];
+        var tip = tipDBs.pickables[idsCol[index]];
 
         // Scrolls back to the top for each new tip.
         scroolVertical.value = 1;
-        title.text = letter.title;
-        description.text = letter.description;
+        title.text = tip.title;
+        description.text = tip.description;
     }
 }

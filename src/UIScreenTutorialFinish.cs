@@ -27,15 +27,15 @@ public class UIScreenTutorialFinish : UIScreen
 
     public void GoBack()
     {
-        // The return scene is stored by the tutorial message screen before the tutorial opens.
-        string name = PlayerPrefs.GetString("scene-goback");
-        if (string.IsNullOrEmpty(name))
+        // The return scene is stored under "scene-goback" before the tutorial opens.
+        string goBackScene = PlayerPrefs.GetString("scene-goback");
+        if (string.IsNullOrEmpty(goBackScene))
         {
             GoToMainMenu();
             return;
         }
 
-        SceneLoader.Load(name);
+        SceneLoader.Load(goBackScene);
     }
 
     public void GoToMainMenu()
@@ -64,8 +64,8 @@ public class UIScreenTutorialFinish : UIScreen
 
         // Exit is shown only when the tutorial was entered from the main menu scene; otherwise
         // skip is shown.
-        string name = PlayerPrefs.GetString("scene-goback");
-        bool activeExit = !string.IsNullOrEmpty(name) && name == goBackSceneName;
+        string goBackScene = PlayerPrefs.GetString("scene-goback");
+        bool activeExit = !string.IsNullOrEmpty(goBackScene) && goBackScene == goBackSceneName;
 
         exitButton.gameObject.SetActive(activeExit);
         skipButton.gameObject.SetActive(!activeExit);

@@ -56,8 +56,8 @@ public class UIToggleGroupList : MonoBehaviour
             m_value = value;
             // Toggles are switched off because the label shows the selection instead.
             // onValueChanged fires before the label is updated.
-            foreach (var i in items)
-                i.isOn = false;
+            foreach (var toggle in items)
+                toggle.isOn = false;
             this.onValueChanged.Invoke(m_value);
 
             // An out-of-range value such as -1 shows the placeholder.
@@ -123,8 +123,8 @@ public class UIToggleGroupList : MonoBehaviour
     {
         m_options.Clear();
         // Toggles are hidden, not destroyed, so AddOptions can reuse them.
-        foreach (var i in items)
-            i.gameObject.SetActive(false);
+        foreach (var toggle in items)
+            toggle.gameObject.SetActive(false);
     }
 
     public void ShowOptions()
